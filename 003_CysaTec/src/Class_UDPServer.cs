@@ -239,12 +239,12 @@ namespace CysaTec
 
                 IPEndPoint localEP = new IPEndPoint(reIPIn, LocalPort);
                 my_socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                // The broadcast option is needed before the socket may send to 255.255.255.255.
+                // The broadcast option is needed before the socket may send to the broadcast address.
                 my_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
 
                 my_socket.Bind( localEP );
 
-                m_GroupAddress_S = IPAddress.Parse("255.255.255.255");
+                m_GroupAddress_S = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["BroadcastAddress"] ?? "255.255.255.255");
                 m_RemoteEP = new IPEndPoint(m_GroupAddress_S, RemotePort);
 
                 receivebuffer = new byte[1024];

@@ -183,7 +183,7 @@ namespace CysaTec
                 my_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
                 my_socket.Bind(localEP);
 
-                m_GroupAddress_S = IPAddress.Parse("255.255.255.255");
+                m_GroupAddress_S = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["BroadcastAddress"] ?? "255.255.255.255");
                 m_RemoteEP = new IPEndPoint(m_GroupAddress_S, RemotePort);
 
 

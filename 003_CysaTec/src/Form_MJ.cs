@@ -250,6 +250,7 @@ namespace CysaTec
             stug.SerialIdleReboot = "0";//串口空闲重启
             stug.NetIdleReboot = "0";//网口空闲重启
             stug.ClientNO = "2";//设备挂载的最大客户端数量
+            stug.mylocalIP = stugridmj.mylocalIP;//收到该模块应答的本机IP
             cls_UDPServerMJ.SetParm(stug);
         }
 
