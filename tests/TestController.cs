@@ -3,6 +3,10 @@ using System.Collections.Concurrent;
 using System.Net;
 using DeviceStandIn;
 
+// The UDP tests use the protocols' fixed ports, and sends queue on the thread pool under Mono:
+// the classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>The controller stand-in on 127.0.0.1 and the replies that a library hands to its delegate.</summary>
