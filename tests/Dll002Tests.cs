@@ -23,6 +23,17 @@ namespace Tests
             controller.Dispose();
         }
 
+        /// <summary>What getreadInfo makes of a read reply, or null when it refuses it.</summary>
+        object[] Read(string reply)
+        {
+            int ch = 0, bright = 0, time = 0, delay = -1, twinkle = 0, synchro = 0;
+            bool open = true, mode2 = false;
+            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
+            bool ok = dll.getreadInfo(reply, ref ch, ref open, ref mode, ref mode2,
+                ref bright, ref time, ref delay, ref twinkle, ref synchro);
+            return ok ? new object[] { ch, open, mode, mode2, bright, time, delay, twinkle, synchro } : null;
+        }
+
         string Exchange(string frame)
         {
             dll.SendData(frame);
@@ -64,13 +75,7 @@ namespace Tests
             dll.setSynchroDelay(600);
             Assert.Equal("配置成功", dll.getstatus(Exchange(dll.getData())));
 
-            int ch = 0, bright = 0, time = 0, delay = 0, twinkle = 0, synchro = 0;
-            bool open = true, mode2 = false;
-            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
-            Assert.True(dll.getreadInfo(Exchange(dll.getReadData()), ref ch, ref open, ref mode, ref mode2,
-                ref bright, ref time, ref delay, ref twinkle, ref synchro));
-            Assert.Equal(new object[] { 3, false, eTriggerMode.flashModeMulti, true, 77, 1000, 12, 9, 600 },
-                new object[] { ch, open, mode, mode2, bright, time, delay, twinkle, synchro });
+            Assert.Equal(new object[] { 3, false, eTriggerMode.flashModeMulti, true, 77, 1000, 12, 9, 600 }, Read(Exchange(dll.getReadData())));
         }
 
         [Fact]
@@ -80,13 +85,7 @@ namespace Tests
             Assert.Equal("配置成功", dll.getstatus(Exchange(dll.getData(Parm("02", eTriggerMode.softTriggerSingleMode)))));
 
             dll.setCH("02");
-            int ch = 0, bright = 0, time = 0, delay = 0, twinkle = 0, synchro = 0;
-            bool open = true, mode2 = true;
-            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
-            Assert.True(dll.getreadInfo(Exchange(dll.getReadData()), ref ch, ref open, ref mode, ref mode2,
-                ref bright, ref time, ref delay, ref twinkle, ref synchro));
-            Assert.Equal(new object[] { 2, false, eTriggerMode.频闪, false, 200, 300, 40, 5, 25 },
-                new object[] { ch, open, mode, mode2, bright, time, delay, twinkle, synchro });
+            Assert.Equal(new object[] { 2, false, eTriggerMode.频闪, false, 200, 300, 40, 5, 25 }, Read(Exchange(dll.getReadData())));
         }
 
         [Fact]
@@ -100,13 +99,9 @@ namespace Tests
             Assert.Equal("配置成功", dll.getstatus(Exchange(dll.getlightData())));
             Assert.Equal("OK-Timer", dll.getstatus(Exchange(dll.getTimerData("04", 2500))));
 
-            int ch = 0, bright = 0, time = 0, delay = 0, twinkle = 0, synchro = 0;
-            bool open = true, mode2 = false;
-            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
-            Assert.True(dll.getreadInfo(Exchange(dll.getReadData()), ref ch, ref open, ref mode, ref mode2,
-                ref bright, ref time, ref delay, ref twinkle, ref synchro));
-            Assert.False(open);
-            Assert.Equal(150, bright);
+            object[] read = Read(Exchange(dll.getReadData()));
+            Assert.Equal(false, read[1]);
+            Assert.Equal(150, read[4]);
         }
 
         [Fact]
@@ -127,18 +122,13 @@ namespace Tests
         [Fact]
         public void Replies_with_a_wrong_checksum_or_cut_short_are_rejected()
         {
-            string status = TestController.Hex("$000100*02\r\n");
             Assert.Equal("配置成功", dll.getstatus(TestController.Hex("$000100*01\r\n")));
-            Assert.Equal("校验码错误", dll.getstatus(status));
+            Assert.Equal("校验码错误", dll.getstatus(TestController.Hex("$000100*02\r\n")));
 
             string read = dll.getData(Parm("01", eTriggerMode.常亮));
-            int ch = 0, bright = 0, time = 0, delay = 0, twinkle = 0, synchro = 0;
-            bool open = true, mode2 = false;
-            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
-            Assert.True(dll.getreadInfo(read, ref ch, ref open, ref mode, ref mode2, ref bright, ref time, ref delay, ref twinkle, ref synchro));
-            string badSum = read.Substring(0, 62) + "3030" + read.Substring(66);
-            Assert.False(dll.getreadInfo(badSum, ref ch, ref open, ref mode, ref mode2, ref bright, ref time, ref delay, ref twinkle, ref synchro));
-            Assert.False(dll.getreadInfo(read.Substring(0, 50), ref ch, ref open, ref mode, ref mode2, ref bright, ref time, ref delay, ref twinkle, ref synchro));
+            Assert.NotNull(Read(read));
+            Assert.Null(Read(read.Substring(0, 62) + "3030" + read.Substring(66)));
+            Assert.Null(Read(read.Substring(0, 50)));
         }
 
         [Fact]
@@ -155,12 +145,7 @@ namespace Tests
             {
                 string frame = dll.getData(Parm("01", m));
                 Assert.Equal(TestController.Hex(((int)m).ToString("X2")), frame.Substring(12, 4));
-
-                int ch = 0, bright = 0, time = 0, delay = 0, twinkle = 0, synchro = 0;
-                bool open = true, mode2 = false;
-                eTriggerMode parsed = eTriggerMode.CHANNEL_OPENMODE_Info;
-                Assert.True(dll.getreadInfo(frame, ref ch, ref open, ref parsed, ref mode2, ref bright, ref time, ref delay, ref twinkle, ref synchro));
-                Assert.Equal((int)m, (int)parsed);
+                Assert.Equal((int)m, (int)(eTriggerMode)Read(frame)[2]);
             }
         }
     }
