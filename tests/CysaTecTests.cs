@@ -80,6 +80,9 @@ namespace Tests
             using (var module = new Module())
             {
                 _stuGridMJ grid = module.Udp.cls_mjcmd.getParmFromlist(Search(module));
+                // The search reply is handed on before the receive thread re-arms its receive; a
+                // person's click comes later than that, and so does this set.
+                Thread.Sleep(300);
                 grid.LocalPort = "6500";
                 grid.Baud = "9600";
                 grid.WorkMode = "UDPServer";

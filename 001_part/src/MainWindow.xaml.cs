@@ -444,14 +444,14 @@ namespace 数字电源控制系统
 
                 if (!int.TryParse(this.textBox_synchroDelay.Text, out chParm.nsynchroDelay))
                 {
-                    label_status.Content = "闪烁次数输入有误";
+                    label_status.Content = "同步时间输入有误";
                     return;
                 }
                 else
                 {
                     if (chParm.nsynchroDelay < 0 || chParm.nsynchroDelay > 65535)
                     {
-                        label_status.Content = "闪烁次数输入有误";
+                        label_status.Content = "同步时间输入有误";
                         return;
                     }
                 }
