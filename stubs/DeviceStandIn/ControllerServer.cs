@@ -110,7 +110,7 @@ namespace DeviceStandIn
             return text.Substring(start, end - start);
         }
 
-        public static string Sum(string fields)
+        static string Sum(string fields)
         {
             int xor = 0;
             foreach (char c in fields)
@@ -122,7 +122,7 @@ namespace DeviceStandIn
 
         static string Frame(string fields)
         {
-            return "$" + fields + "*" + Sum(fields) + "\r\n";
+            return Frame(fields, fields);
         }
 
         static string Frame(string fields, string summed)
