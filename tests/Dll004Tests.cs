@@ -24,21 +24,14 @@ namespace Tests
             controller.Dispose();
         }
 
-        /// <summary>What getreadInfo makes of a read reply, or null when it refuses it.</summary>
         object[] Read(string reply)
         {
-            int ch = 0, bright = 0, time = 0, delay = -1, twinkle = 0, synchro = 0;
-            bool open = true, mode2 = false;
-            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
-            bool ok = dll.getreadInfo(reply, ref ch, ref open, ref mode, ref mode2,
-                ref bright, ref time, ref delay, ref twinkle, ref synchro);
-            return ok ? new object[] { ch, open, mode, mode2, bright, time, delay, twinkle, synchro } : null;
+            return TestController.Read(dll.getreadInfo, reply);
         }
 
         string Exchange(string frame)
         {
-            dll.SendData(frame);
-            return controller.Next();
+            return controller.Exchange(dll.SendData, frame);
         }
 
         static _stuChParm Parm(string ch)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net;
+using BX_struct_space;
 using DeviceStandIn;
 
 // The UDP tests use the protocols' fixed ports, and sends queue on the thread pool under Mono:
@@ -35,6 +36,28 @@ namespace Tests
                 throw new TimeoutException("no reply");
             }
             return reply;
+        }
+
+        /// <summary>Sends a frame with a library's SendData and waits for the reply.</summary>
+        public string Exchange(Action<string> send, string frame)
+        {
+            send(frame);
+            return Next();
+        }
+
+        /// <summary>getreadInfo as 002 and 004 both declare it.</summary>
+        public delegate bool ReadInfo(string reply, ref int ch, ref bool open, ref eTriggerMode mode, ref bool mode2,
+            ref int bright, ref int time, ref int delay, ref int twinkle, ref int synchro);
+
+        /// <summary>What a library's getreadInfo makes of a read reply, or null when it refuses it.</summary>
+        public static object[] Read(ReadInfo getreadInfo, string reply)
+        {
+            int ch = 0, bright = 0, time = 0, delay = -1, twinkle = 0, synchro = 0;
+            bool open = true, mode2 = false;
+            eTriggerMode mode = eTriggerMode.CHANNEL_OPENMODE_Info;
+            bool ok = getreadInfo(reply, ref ch, ref open, ref mode, ref mode2,
+                ref bright, ref time, ref delay, ref twinkle, ref synchro);
+            return ok ? new object[] { ch, open, mode, mode2, bright, time, delay, twinkle, synchro } : null;
         }
 
         /// <summary>A frame as a library builds it: hex digits of the ASCII text.</summary>
