@@ -73,6 +73,11 @@ namespace 数字电源控制系统_Dll_space
                 tbxIP = tbxIPIn;
                 tbxPort = tbxPortIn;
                 IPEndPoint remoteEndP = new IPEndPoint(ip, (int)port);
+                // The old client is closed first, which also ends its reader thread.
+                if (tcpClient != null)
+                {
+                    tcpClient.Close();
+                }
                 tcpClient = new TcpClient();
                 tcpClient.Connect(remoteEndP);
                 // Each successful connect starts its own background reader bound to that client,
@@ -212,8 +217,16 @@ namespace 数字电源控制系统_Dll_space
             ENDSTR = "0D0A";
             string sendQ = HEAD + LEN + CMD + STX + SUMCheck + ENDSTR;
             byte[] data = getHexData(sendQ);
-            NetworkStream outStream = tcpClient.GetStream();
-            outStream.Write(data, 0, data.Length);
+            // A link that the peer has dropped fails here; Connected is then false, so the next
+            // call reconnects.
+            try
+            {
+                NetworkStream outStream = tcpClient.GetStream();
+                outStream.Write(data, 0, data.Length);
+            }
+            catch (Exception)
+            {
+            }
         }
         /// <summary>
         /// Turns hex text into bytes two characters at a time. Spaces are removed first and an odd

@@ -8,7 +8,7 @@ namespace 数字电源控制系统_Dll_space
 {
     /// <summary>
     /// Static wrapper for a single shared serial port. Received bytes build up in buffer until a
-    /// complete reply length is reached.
+    /// reply's closing CR LF is reached.
     /// </summary>
     class SerialPortUtils
     {
@@ -116,19 +116,22 @@ namespace 数字电源控制系统_Dll_space
         }
         private static void comm_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // Reads exactly the count seen now, so bytes that arrive mid-handler are left for the
-            // next event.
-            int n = sp.BytesToRead;//先记录下来，避免某种原因，人为的原因，操作几次之间时间长，缓存不一致
+            // Reads the count seen now, at most one temp buffer, so bytes that arrive mid-handler
+            // are left for the next event.
+            int n = Math.Min(sp.BytesToRead, tempBbuffer.Length);//先记录下来，避免某种原因，人为的原因，操作几次之间时间长，缓存不一致
             sp.Read(tempBbuffer, 0, n);
-            // Appends at numTotal. The count is reset only by SendData, so each reply builds up
-            // from the start of buffer.
+            // Appends at numTotal. The count is reset by SendData, after each reply and when the
+            // bytes would no longer fit, so each reply builds up from the start of buffer.
+            if (numTotal + n > buffer.Length)
+            {
+                numTotal = 0;
+            }
             Array.Copy(tempBbuffer, 0, buffer, numTotal, n);
             sp.DiscardOutBuffer();
             numTotal += n;
 
-                // A reply is passed on only when the running total is exactly 12 or 35 bytes. Any
-                // other total keeps building up without a callback.
-                if (numTotal == 12||numTotal ==35)
+                // A reply is passed on when the bytes collected end with the frame's CR LF.
+                if (numTotal >= 2 && buffer[numTotal - 2] == 0x0D && buffer[numTotal - 1] == 0x0A)
                 {
                 for (int i = 0; i < numTotal; i++)
                 {
@@ -142,6 +145,7 @@ namespace 数字电源控制系统_Dll_space
                 }
                 _recv1(strData.ToString(), numTotal * 2);
                 strData = new StringBuilder();
+                numTotal = 0;
             }
         }
         private static void ErrorEvent(object sender, SerialErrorReceivedEventArgs e)

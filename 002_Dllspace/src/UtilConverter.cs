@@ -44,7 +44,7 @@ namespace 数字电源控制系统_Dll_space
                 var hexString = new StringBuilder();
                 foreach (var b in byteArray)
                 {
-                    hexString.Append(b.ToString("x"));
+                    hexString.Append(b.ToString("x2"));
                 }
                 HexString = hexString.ToString().Trim();
             }

@@ -52,10 +52,9 @@ namespace 数字电源控制系统_Dll_space
         {
             SerialPortSource.TransferData(ref bauValue, ref stopBit, ref checkBit, ref dataBit);//传送波特率、数据位、奇偶校验位、停止位
 
-            if ((!(string.IsNullOrEmpty(name)))
-             && SerialPortUtils.InitalSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit,
-             SerialPortSource.CheckBit, SerialPortSource.StopBit))
-                bopenPort = true;
+            if (!(string.IsNullOrEmpty(name)))
+                bopenPort = SerialPortUtils.InitalSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit,
+             SerialPortSource.CheckBit, SerialPortSource.StopBit);
             return bopenPort;
         }
         /// <summary>
