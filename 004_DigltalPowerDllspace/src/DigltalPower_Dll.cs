@@ -24,12 +24,9 @@ namespace DigltalPower_Dll_space
             bool bSuccess = SerialPortSource.TransferData(ref bauValue, ref stopBit, ref checkBit, ref dataBit);
             if (name != null && name != "")
             {
-                if (SerialPortUtils.InitalSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit, SerialPortSource.CheckBit, SerialPortSource.StopBit))
-                {
-                    bopenPort = true;
-                }
+                bopenPort = SerialPortUtils.InitalSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit, SerialPortSource.CheckBit, SerialPortSource.StopBit);
             }
-            // Returns the stored flag, which a failed open here does not clear.
+            // Returns the stored flag, which a failed open here clears.
             return bopenPort;
         }
 
@@ -555,7 +552,7 @@ namespace DigltalPower_Dll_space
         private string c10_c16(int num)
         {
             string str = "";
-            for (int i = 1; i < num; i *= 16)
+            for (int i = 1; i <= num; i *= 16)
             {
                 int n = num / i % 16;
                 string s = "";

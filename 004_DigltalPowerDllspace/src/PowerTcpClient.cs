@@ -79,8 +79,11 @@ namespace DigltalPower_Dll_space
                 tbxIP = tbxIPIn;
                 tbxPort = tbxPortIn;
                 IPEndPoint endPoint = new IPEndPoint(ip, clientPort);
-                // The previous client is not closed here; each successful call starts one more
-                // receive thread on the new client.
+                // The previous client is closed first, which also ends its receive thread.
+                if (tcpClient != null)
+                {
+                    tcpClient.Close();
+                }
                 tcpClient = new TcpClient();              
                 tcpClient.Connect(endPoint);//这是客户端连接服务器
                 Thread ThreadTCPRV = new Thread(new ParameterizedThreadStart(ReceiveThread));
@@ -263,8 +266,16 @@ namespace DigltalPower_Dll_space
             // and payload only.
             string result = start + label + neiyong + end + checkStr + "0D0A";
             byte[] hdata = getHexData(result);//16进制形式
-            NetworkStream stream = tcpClient.GetStream();
-            stream.Write(hdata, 0, hdata.Length);
+            // A link that the peer has dropped fails here; Connected is then false, so the next
+            // call reconnects.
+            try
+            {
+                NetworkStream stream = tcpClient.GetStream();
+                stream.Write(hdata, 0, hdata.Length);
+            }
+            catch (Exception)
+            {
+            }
         }
         #endregion
 

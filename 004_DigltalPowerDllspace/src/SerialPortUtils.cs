@@ -159,19 +159,22 @@ namespace DigltalPower_Dll_space
         private static void comm_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             //结算当前数据实际接受数据字节数为nrecv
-            int nrecv = sp.BytesToRead;
+            int nrecv = Math.Min(sp.BytesToRead, tempBbuffer.Length);
             //从串口中读取数据
             sp.Read(tempBbuffer, 0, nrecv);
+            // numTotal is reset by SendData, after each reply and when the bytes would no longer
+            // fit in the 1024-byte buffer.
+            if (numTotal + nrecv > buffer.Length)
+            {
+                numTotal = 0;
+            }
             //将临时读取的值追加到 buffer中
             Array.Copy(tempBbuffer, 0, buffer, numTotal, nrecv);
-            //满足特定数量时再进行回调
+            //收到帧尾时再进行回调
             sp.DiscardOutBuffer();
-            // numTotal is reset only by SendData; the buffer is 1024 bytes, so unsent traffic past
-            // that overflows Array.Copy.
             numTotal = numTotal + nrecv;
-            // Callback fires only at exactly 12 or 35 received bytes; a reply of any other length,
-            // or one passing these counts in one chunk, is never delivered.
-            if (numTotal == 12 || numTotal == 35)//特定数量
+            // Callback fires once the bytes collected end with the frame's CR LF.
+            if (numTotal >= 2 && buffer[numTotal - 2] == 0x0D && buffer[numTotal - 1] == 0x0A)//帧尾
             {
                 for (int i = 0; i < numTotal; i++)
                 {
@@ -186,6 +189,7 @@ namespace DigltalPower_Dll_space
                 _recv1(strData.ToString(), (numTotal * 2));
                 //回调之后清空字符串缓存
                 strData = new StringBuilder();
+                numTotal = 0;
             }
 
         }

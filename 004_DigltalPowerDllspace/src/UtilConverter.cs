@@ -56,9 +56,8 @@ namespace DigltalPower_Dll_space
                 StringBuilder sb = new StringBuilder();
                 foreach (var item in utf8Bytes)
                 {
-                    // Lowercase with no padding: bytes below 0x10 give one digit, e.g. "\n" ->
-                    // "a", which shifts later pairs.
-                    sb.Append(item.ToString("x"));
+                    // Lowercase, two digits a byte, e.g. "\n" -> "0a".
+                    sb.Append(item.ToString("x2"));
                 }
                 HexString = sb.ToString().Trim();
             }
