@@ -272,13 +272,13 @@ namespace 数字电源控制系统
 
 
         /// <summary>
-        /// The heartbeat timer is not stopped here, so ticks keep sending heartbeats after the port
-        /// is closed.
+        /// The heartbeat timer is stopped with the port, so no heartbeats go to the closed port.
         /// </summary>
         private void CloseSerial_Click(object sender, RoutedEventArgs e)
         {
             if (digitalDll.closeSerialPort())
             {
+                heartOrder_TCPIP.Stop();
                 this.lblError2.Content = "";
                 bPortconnect = false;
                 CloseSerial.IsEnabled = false;
@@ -801,8 +801,14 @@ namespace 数字电源控制系统
 
                 return;
             }
-            // int.Parse throws on a non-numeric port, and this handler has no catch around it.
-            int inPort = int.Parse(this.tbxPort.Text);
+            // A port that is not a number is refused here, like a rejected address above.
+            int inPort;
+            if (!int.TryParse(this.tbxPort.Text, out inPort))
+            {
+                MessageBox.Show("端口输入有误");
+
+                return;
+            }
             bTCPIPconnect = digitalDll.connectTCPIP(strAddress, inPort);
             if (bTCPIPconnect)
             {
@@ -824,9 +830,8 @@ namespace 数字电源控制系统
 
                 System.Threading.Thread.Sleep(100);
 
-                // The heartbeat frame built here is not sent; the first heartbeat goes out on the
-                // first timer tick 5 seconds later.
-                digitalDll.HeartOrder();
+                // The first heartbeat goes out now, the next ones on each timer tick 5 seconds apart.
+                digitalDll.SendData(digitalDll.HeartOrder());
 
                 heartStatute.Fill = Brushes.Green;
                 heartOrder_TCPIP.Start();
@@ -836,11 +841,11 @@ namespace 数字电源控制系统
 
         private void btn_TCPClose_Click(object sender, RoutedEventArgs e)
         {
-            // bTCPIPconnect takes the result of UnconnectTCP, so it becomes true after a
-            // successful disconnect. The heartbeat timer also keeps running.
-            bTCPIPconnect = digitalDll.UnconnectTCP();
-            if (bTCPIPconnect)
+            // A successful disconnect clears bTCPIPconnect and stops the heartbeat timer.
+            if (digitalDll.UnconnectTCP())
             {
+                bTCPIPconnect = false;
+                heartOrder_TCPIP.Stop();
                 this.lblError.Content = "网口关闭";
                 this.btn_TCPConnect.IsEnabled = true;
                 this.btn_TCPClose.IsEnabled = false;
