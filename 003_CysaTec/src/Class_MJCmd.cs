@@ -201,10 +201,9 @@ namespace CysaTec
             bufSBuild.Append(cmdStr);
 
             var len = bufSBuild.ToString();
-            // The char count equals the byte count only while every char encodes to one byte in
-            // Encoding.Default, so non-ASCII text makes the length sent differ from the array
-            // length.
-            bufLength = len.Length;
+            // The length sent is the byte count in Encoding.Default, so non-ASCII text, which
+            // takes several bytes a char, is sent whole.
+            bufLength = Encoding.Default.GetByteCount(len);
             Byte[]  bufCmd = new Byte[bufLength];
             bufCmd = Encoding.Default.GetBytes(bufSBuild.ToString());
             return bufCmd;

@@ -654,21 +654,24 @@ namespace CysaTec
                 if(bFindDevice == true)
                 {
                     // Replies are sorted by record size, 35 or 36 bytes, using the total collected
-                    // so far. For example, 70 bytes gives two 35-byte records. No total up to 1023
-                    // bytes divides by both sizes, because the smallest such total is 1260.
+                    // so far. For example, 70 bytes gives two 35-byte records. No total from 1 to
+                    // 1023 bytes divides by both sizes, because the smallest such total is 1260.
                     if (nBytesTransferred != 0 && nrecvReadIndex % 35 == 0)
                     {
                         List<IPBlock> readValue = AddIPInfoTodataGrid(bufRecvRead, 35, LocalIP );
                         delegateRecvfromUDPClient(readValue, 0);
+                        nrecvReadIndex = 0;
+                        nBytesTransferred = 0;
                     }
 
-                    // Only the 36-byte path resets nrecvReadIndex. After the 35-byte path, bytes
-                    // keep piling up in the buffer.
+                    // Both paths reset the counts once the records are handed on, so each record
+                    // is reported once and an empty buffer is not decoded.
                     if (nBytesTransferred != 0 && nrecvReadIndex % 36 == 0)
                     {
                         List<IPBlock> readValue = AddIPInfoTodataGrid_new1(bufRecvRead, 36, LocalIP);
                         delegateRecvfromUDPClient(readValue, 0);
                         nrecvReadIndex = 0;
+                        nBytesTransferred = 0;
                     }
                 }
 

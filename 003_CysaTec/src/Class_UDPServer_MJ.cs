@@ -263,10 +263,10 @@ namespace CysaTec
                 ipBlock.IP_Address_Local = LocalIP;
 
                 StringBuilder bufSBuild1 = new StringBuilder();
-                // Each byte is turned into hex without zero padding before the two are joined, so
-                // the high byte 0x12 and low byte 0x05 give "125" = 293, not 0x1205 = 4613.
+                // The low byte is padded to two hex digits before the two are joined, so the high
+                // byte 0x12 and low byte 0x05 give "1205" = 4613.
                 bufSBuild1.Append((Convert.ToString(bufparm[80], 16)));
-                bufSBuild1.Append(Convert.ToString(bufparm[79], 16));
+                bufSBuild1.Append(Convert.ToString(bufparm[79], 16).PadLeft(2, '0'));
                 var bbb = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
                 ipBlock.Port_Address = bbb;
             }
@@ -324,9 +324,8 @@ namespace CysaTec
                     countCopy[1] = bufparm[15];
                     StringBuilder myStrBuild = new StringBuilder();
                     myStrBuild.Append(Convert.ToString(countCopy[0], 16));
-                    myStrBuild.Append(Convert.ToString(countCopy[1], 16));
-                    // The same unpadded hex join is used, so a low byte under 0x10 gives the wrong
-                    // count.
+                    myStrBuild.Append(Convert.ToString(countCopy[1], 16).PadLeft(2, '0'));
+                    // The low byte is padded the same way, so a low byte under 0x10 keeps its place.
                     var CopyNum = Convert.ToInt32(myStrBuild.ToString(), 16).ToString();
 
                     ipBlock.CopyNum = CopyNum;
@@ -360,7 +359,7 @@ namespace CysaTec
                     PortArray[1] = bufparm[17];
                     StringBuilder bufSBuild1 = new StringBuilder();
                     bufSBuild1.Append((Convert.ToString(PortArray[0], 16)));
-                    bufSBuild1.Append(Convert.ToString(PortArray[1], 16));
+                    bufSBuild1.Append(Convert.ToString(PortArray[1], 16).PadLeft(2, '0'));
                     var bbb = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
                     ipBlock.Port_Address = bbb;
 
@@ -464,7 +463,7 @@ namespace CysaTec
 
                     StringBuilder bufSBuild1 = new StringBuilder();
                     bufSBuild1.Append((Convert.ToString(PortArray[0], 16)));
-                    bufSBuild1.Append(Convert.ToString(PortArray[1], 16));
+                    bufSBuild1.Append(Convert.ToString(PortArray[1], 16).PadLeft(2, '0'));
                     var bbb = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
                     ipBlock.Port_Address = bbb;
 
@@ -525,14 +524,14 @@ namespace CysaTec
                 {
                     var aa = cls_mjcmd.GetRecvInfo(bufRecvRead, nrecvReadIndex, LocalIP);
                     // The delegate is called with the parsed fields; a parse or delegate error is
-                    // swallowed, and then the index is not reset, so the data is handled again on
-                    // the next receive.
+                    // swallowed, and the index is reset then too, so the next reply starts afresh.
                     delegateRecvfromUDPClientMJ(aa, 0);
                     nrecvReadIndex = 0;
                 }
             }
             catch (Exception ex)
             {
+                nrecvReadIndex = 0;
             }
 
             try
