@@ -134,8 +134,8 @@ namespace CysaTec
         void delegateRecvfromUDPClient(List<IPBlock> list_ipBlockIn, int ntype)
         {
             // Type 1 is the reply to ReadParm for the selected device. It fills the three text
-            // boxes and keeps the block as oldIP, and setIP0 later uses oldIP to find the adapter
-            // to change.
+            // boxes and keeps the block as oldIP; setIP0 finds the adapter to change by the
+            // selected device's stored local address, which a change keeps current.
             if (ntype == 1)//接收当前用户端口
             {
                 if (this.tbxPort.InvokeRequired)
@@ -219,6 +219,8 @@ namespace CysaTec
         internal void btn_find_Click(object sender, EventArgs e)
         {
             clearParam();
+            // The second protocol's devices of an earlier search go with their rows.
+            list_dicIP.Clear();
             // The controls stay disabled until a delegateFindAll callback from either channel
             // calls BtnEnable(true). That lets the first channel to finish enable them again while
             // the other is still searching.
@@ -251,7 +253,7 @@ namespace CysaTec
                     string subnetMask = "255.255.255.0";
                     //本地ip修改
                     string IPGateway = null;
-                    bool bbset = SetNetworkAdapter(oldIP.IP_Address_Local.ToString(), strLocalIP, subnetMask, IPGateway);
+                    bool bbset = SetNetworkAdapter(list_IPBlock[nUser].IP_Address_Local.ToString(), strLocalIP, subnetMask, IPGateway);
                     if (bbset == true)
                     {
                         list_IPBlock[nUser].IP_Address_Local = IPAddress.Parse(strLocalIP);
@@ -323,12 +325,16 @@ namespace CysaTec
                 // The entry is removed from list_dicIP before the new settings are sent. The
                 // controller's reply is then taken as the success message in
                 // delegateRecvfromUDPClientMJ and does not go through AddIPInfoTodataGridMJ. The
-                // list box row stays, but selecting it no longer finds a match here.
+                // list box row stays, but selecting it no longer finds a match here, and nMJ
+                // no longer names a device until a row is selected again.
                 list_dicIP.RemoveAt(nMJ);
+                nMJ = -1;
                 cls_UDPServerMJ.SetParm(stuConfig);
             }
             catch (Exception err)
             {
+                // Nothing was sent, so no reply is waited for as the set's confirmation.
+                bResetIPMJ = false;
             }
         }
 
@@ -413,7 +419,7 @@ namespace CysaTec
                 MessageBox.Show(ValraVo.resManagerA.GetString("无效的IP地址"));
                 return -1;
             }
-            if (strAddressArr1[2] != strAddressArr2[2])
+            if (strAddressArr1[0] != strAddressArr2[0] || strAddressArr1[1] != strAddressArr2[1] || strAddressArr1[2] != strAddressArr2[2])
             {
                 MessageBox.Show("电脑IP与控制器IP需要在同一网段");
                 return -1;

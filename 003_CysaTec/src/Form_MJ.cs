@@ -84,6 +84,8 @@ namespace CysaTec
             clearParam();
             clearParamMult();
             clearParamS();
+            // The modules of an earlier search go with their rows.
+            list_dicIP.Clear();
             // The receive counters go back to zero before the find command goes out, so leftover
             // data from an earlier search is not counted.
             cls_UDPServerMJ.nIndex_Com = 0;
@@ -305,7 +307,7 @@ namespace CysaTec
                     MessageBox.Show("电脑IP与控制器IP不能一样");
                     return;
                 }
-                if (strs[2] != strsLocal[2])
+                if (strs[0] != strsLocal[0] || strs[1] != strsLocal[1] || strs[2] != strsLocal[2])
                 {
                     MessageBox.Show("电脑IP与控制器IP需要在同一网段");
                     return;
