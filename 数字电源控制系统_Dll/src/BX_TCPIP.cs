@@ -22,7 +22,7 @@ namespace 数字电源控制系统_Dll_space
         /// Scans the machine's active TCP listeners. Any error is swallowed and reported as not
         /// occupied.
         /// </summary>
-        private bool IsPortOccupedFun2(IPAddress IP, int port)
+        private bool IsPortOccupied(IPAddress IP, int port)
         {
             bool isOccupied = false;
             try
@@ -72,7 +72,7 @@ namespace 数字电源控制系统_Dll_space
                 // Saved so sendHeartOrder can reconnect with the same endpoint.
                 tbxIP = tbxIPIn;
                 tbxPort = tbxPortIn;
-                IPEndPoint remoteEndP = new IPEndPoint(ip, (int)port);
+                IPEndPoint remoteEndP = new IPEndPoint(ip, port);
                 // The old client is closed first, which also ends its reader thread.
                 if (tcpClient != null)
                 {
@@ -129,8 +129,8 @@ namespace 数字电源控制系统_Dll_space
                 }
                 tbxIP = tbxIPIn;
                 tbxPort = tbxPortIn;
-                IPEndPoint remoteEndP = new IPEndPoint(ip, (int)port);
-                IPEndPoint localEndP = new IPEndPoint(clientip, (int)clientport);
+                IPEndPoint remoteEndP = new IPEndPoint(ip, port);
+                IPEndPoint localEndP = new IPEndPoint(clientip, clientport);
                 tcpClient = new TcpClient(localEndP);
                 tcpClient.Connect(remoteEndP);
                 Thread receiveThread = new Thread(ReceiveThread);
@@ -237,13 +237,12 @@ namespace 数字电源控制系统_Dll_space
         {
             Program.TempStr = strData;
             Program.TempStr = Program.TempStr.Replace(" ", "");
-            string oringe = string.Empty;
+            string strTemp = string.Empty;
             Program.TempByte = new byte[Program.TempStr.Length / 2];
-            int TempByteNum = Program.TempStr.Length / 2;
             for (int i = 0; i < Program.TempStr.Length / 2; i++)
             {
-                oringe = Program.TempStr.Substring(i * 2, 2);
-                byte.TryParse(oringe, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
+                strTemp = Program.TempStr.Substring(i * 2, 2);
+                byte.TryParse(strTemp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
             }
             return Program.TempByte;
         }

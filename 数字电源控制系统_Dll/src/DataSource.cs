@@ -35,7 +35,6 @@ namespace 数字电源控制系统_Dll_space
         {
             string HEAD = "";
             string CMD = "", CHNO = "", STATUS = "", SUMCheck = "", ENDSTR;
-            string LEN = "3041";
             string STX = "";
 
             CHNO = ""; STATUS = "";
@@ -68,7 +67,6 @@ namespace 数字电源控制系统_Dll_space
             string CMD = "", CHNO = "", STATUS = "", STATUSWORD="",STATUSLIGHT="",BRIGHT="",LIGHTTIME="",LIGHTDELAY="";
             string TWINKLETIMES = "", SYNCHRODELAY = ""; ;
             string SUMCheck = "", ENDSTR = "0D0A";
-            string LEN = "3041";
             string STX = "";
             string BRIGHTASC="",LIGHTTIMEASC="",LIGHTDELAYASC="",TWINKLETIMESASC="",SYNCHRODELAYASC="";
             UtilConverter.ASCITOHex("$", out HEAD);
@@ -197,7 +195,7 @@ namespace 数字电源控制系统_Dll_space
         /// <summary>
         /// The STATUS byte comes before "*" here, and the checksum covers CMD and STATUS.
         /// </summary>
-        public static void ReadSupeFlow()
+        public static void ReadSuperFlow()
         {
             string HEAD = "";
             string CMD = "", STATUS = "", SUMCheck = "", ENDSTR;
@@ -220,7 +218,6 @@ namespace 数字电源控制系统_Dll_space
         {
             string HEAD = "";
             string CMD = "", CHNO = "", STATUS = "", SUMCheck = "", ENDSTR;
-            string LEN = "3041";
             string STX = "";
 
             CHNO = ""; STATUS = "";
@@ -249,7 +246,6 @@ namespace 数字电源控制系统_Dll_space
         {
             string HEAD = "";
             string CMD = "", CHNO = "", STATUS = "", SUMCheck = "", ENDSTR;
-            string LEN = "3041";
             string STX = "";
 
             CHNO = ""; STATUS = "";

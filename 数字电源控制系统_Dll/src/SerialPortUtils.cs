@@ -14,7 +14,7 @@ namespace 数字电源控制系统_Dll_space
     {
         public static int numTotal = 0;
         public static byte[] buffer = new byte[1024];
-        public static byte[] tempBbuffer = new byte[1024];
+        public static byte[] tempBuffer = new byte[1024];
         private static StringBuilder strData = new StringBuilder();
         private static bool flag = false;
         internal static delegateRecvInfo1 _recv1;//这里须要进行定义
@@ -41,7 +41,7 @@ namespace 数字电源控制系统_Dll_space
         /// Any open port is closed first, then a new port object is created and opened with these
         /// settings.
         /// </summary>
-        public static bool InitalSerialPort(string portName, int baudRate, int DataBit, Parity check, StopBits stopBit)
+        public static bool InitialSerialPort(string portName, int baudRate, int DataBit, Parity check, StopBits stopBit)
         {
             if (sp != null && sp.IsOpen)
             {
@@ -118,21 +118,21 @@ namespace 数字电源控制系统_Dll_space
         {
             // Reads the count seen now, at most one temp buffer, so bytes that arrive mid-handler
             // are left for the next event.
-            int n = Math.Min(sp.BytesToRead, tempBbuffer.Length);//先记录下来，避免某种原因，人为的原因，操作几次之间时间长，缓存不一致
-            sp.Read(tempBbuffer, 0, n);
+            int n = Math.Min(sp.BytesToRead, tempBuffer.Length);//先记录下来，避免某种原因，人为的原因，操作几次之间时间长，缓存不一致
+            sp.Read(tempBuffer, 0, n);
             // Appends at numTotal. The count is reset by SendData, after each reply and when the
             // bytes would no longer fit, so each reply builds up from the start of buffer.
             if (numTotal + n > buffer.Length)
             {
                 numTotal = 0;
             }
-            Array.Copy(tempBbuffer, 0, buffer, numTotal, n);
+            Array.Copy(tempBuffer, 0, buffer, numTotal, n);
             sp.DiscardOutBuffer();
             numTotal += n;
 
-                // A reply is passed on when the bytes collected end with the frame's CR LF.
-                if (numTotal >= 2 && buffer[numTotal - 2] == 0x0D && buffer[numTotal - 1] == 0x0A)
-                {
+            // A reply is passed on when the bytes collected end with the frame's CR LF.
+            if (numTotal >= 2 && buffer[numTotal - 2] == 0x0D && buffer[numTotal - 1] == 0x0A)
+            {
                 for (int i = 0; i < numTotal; i++)
                 {
                     // Each byte becomes two uppercase hex digits. The length passed is the byte
@@ -162,13 +162,12 @@ namespace 数字电源控制系统_Dll_space
                 numTotal = 0;//清空接收计数
                 Program.TempStr = data;
                 Program.TempStr = Program.TempStr.Replace(" ", "");
-                string oringe = string.Empty;
+                string strTemp = string.Empty;
                 Program.TempByte = new byte[Program.TempStr.Length / 2];
-                int TempByteNum = Program.TempStr.Length / 2;
                 for (int i = 0; i < Program.TempStr.Length / 2; i++)
                 {
-                    oringe = Program.TempStr.Substring(i * 2, 2);
-                    byte.TryParse(oringe, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
+                    strTemp = Program.TempStr.Substring(i * 2, 2);
+                    byte.TryParse(strTemp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
                 }
                 if (sp != null && sp.IsOpen)
                 {

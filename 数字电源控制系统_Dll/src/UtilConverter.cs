@@ -99,21 +99,20 @@ namespace 数字电源控制系统_Dll_space
                 {
                     chaResult ^= ch; //异或校验
                 }
-                string cc = "";
+                string strCheck = "";
                 // Padding the decimal text does not change its value. IntToHex does the real
                 // two-digit formatting.
                 if (chaResult < 10)
                 {
-                    cc = "0" + chaResult;
+                    strCheck = "0" + chaResult;
                 }
                 else
                 {
-                    cc = "" + chaResult;
+                    strCheck = "" + chaResult;
                 }
-                string p = "";
-                p = UtilConverter.IntToHex(cc, 2);
+                string strHex = UtilConverter.IntToHex(strCheck, 2);
                 
-                UtilConverter.ASCITOHex(p, out check);
+                UtilConverter.ASCITOHex(strHex, out check);
             }
             catch (Exception)
             {
@@ -147,7 +146,7 @@ namespace 数字电源控制系统_Dll_space
             str =  _ch + "";
         }
         //因为是从ComboBox中返回的字符串，所以HexString格式为：07 c0 
-        public static byte[] strToToHexByte(string hexString)
+        public static byte[] strToHexByte(string hexString)
         {
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)
@@ -158,23 +157,23 @@ namespace 数字电源控制系统_Dll_space
             return returnBytes;
         }
         //二进制转换为16进制
-        public static void Bindery2HexString(string BindyString, out string HexString)
+        public static void Binary2HexString(string BinaryString, out string HexString)
         {
             HexString = "";
-            HexString = string.Format("{0:x}", Convert.ToInt32(BindyString, 2));
+            HexString = string.Format("{0:x}", Convert.ToInt32(BinaryString, 2));
         }
         //二进制转换为int
-        public static void Bindy2Int(string BindyString, out int intValue)
+        public static void Binary2Int(string BinaryString, out int intValue)
         {
             intValue = -1;
-            intValue = Convert.ToInt32(BindyString, 2);
+            intValue = Convert.ToInt32(BinaryString, 2);
         }
 
         /// <summary>
         /// Encodes each character, then left-pads with "30" ('0') to 8 hex digits. For example, "5"
         /// gives "35", then "30303035". Longer input is not padded.
         /// </summary>
-        public static void Sting2ASCII(string str, out string ASCII)
+        public static void String2ASCII(string str, out string ASCII)
         {
             ASCII = "";
             string strTemp;

@@ -53,7 +53,7 @@ namespace 数字电源控制系统_Dll_space
             SerialPortSource.TransferData(ref bauValue, ref stopBit, ref checkBit, ref dataBit);//传送波特率、数据位、奇偶校验位、停止位
 
             if (!(string.IsNullOrEmpty(name)))
-                bopenPort = SerialPortUtils.InitalSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit,
+                bopenPort = SerialPortUtils.InitialSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit,
              SerialPortSource.CheckBit, SerialPortSource.StopBit);
             return bopenPort;
         }
@@ -293,8 +293,8 @@ namespace 数字电源控制系统_Dll_space
                         UtilConverter.HexToASCII(ref strMode, out strModeValue);
                         switch(strModeValue)
                         {
-                            // Only mode "5A" and "55" set bMode2 here; line 297 may overwrite it
-                            // again from the separate current-mode field.
+                            // Only mode "5A" and "55" set bMode2 here; the separate current-mode field
+                            // below may overwrite it again.
                             case "5A": Mode1 = eTriggerMode.真有效;bMode2 = true;break;
                             case "55": Mode1 = eTriggerMode.真有效; bMode2 = false; break;
                             case "AA": Mode1 = eTriggerMode.电位有效; break;
@@ -392,18 +392,18 @@ namespace 数字电源控制系统_Dll_space
             // strHex is never used; the fields below are sliced from the still-encoded str, and
             // only the command and the state are decoded afterwards.
             UtilConverter.HexToASCII(ref str, out strHex);
-            string strCheckNum = UtilConverter.DivisonStr(str, 2, 4);//命令码
+            string strOrder = UtilConverter.DivisonStr(str, 2, 4);//命令码
             string strData = UtilConverter.DivisonStr(str, 6, 4);
             string strResultState = UtilConverter.DivisonStr(str, 10, 4);
             // The checksum is read from offset 16, which skips characters 14..15 of the reply.
             string strCheckResult = UtilConverter.DivisonStr(str, 16, 4);
-            string strSource = strCheckNum + strData + strResultState;
+            string strSource = strOrder + strData + strResultState;
             string strsNum = "";
             UtilConverter.GetCheckNum(strSource, out strsNum);//计算校验码
-            UtilConverter.HexToASCII(ref strCheckNum, out strCheckNum);
+            UtilConverter.HexToASCII(ref strOrder, out strOrder);
             // Command "00" is the reply to a full configuration and carries a result code. Codes
             // outside 00..08 leave the result empty, while a bad checksum gives "校验码错误".
-            if(strsNum.Equals(strCheckResult)&&strCheckNum.Equals("00"))
+            if(strsNum.Equals(strCheckResult)&&strOrder.Equals("00"))
             {
                 UtilConverter.HexToASCII(ref strResultState, out strsNum);
                 switch(strsNum)
@@ -430,23 +430,23 @@ namespace 数字电源控制系统_Dll_space
                 }
                
             }
-           else if (strsNum.Equals(strCheckResult) && strCheckNum.Equals("02"))
+           else if (strsNum.Equals(strCheckResult) && strOrder.Equals("02"))
             {
                 strResult = "heatOK";
             }
-            else if (strsNum.Equals(strCheckResult) && strCheckNum.Equals("03"))
+            else if (strsNum.Equals(strCheckResult) && strOrder.Equals("03"))
             {
                 strResult = "配置成功";
             }
-            else if (strsNum.Equals(strCheckResult) && strCheckNum.Equals("04"))
+            else if (strsNum.Equals(strCheckResult) && strOrder.Equals("04"))
             {
                 strResult = "配置成功";
             }
-            else if(strsNum.Equals(strCheckResult)&&strCheckNum.Equals("05"))
+            else if(strsNum.Equals(strCheckResult)&&strOrder.Equals("05"))
             {
                 strResult = "配置成功";
             }
-            else if (strsNum.Equals(strCheckResult) && strCheckNum.Equals("06"))
+            else if (strsNum.Equals(strCheckResult) && strOrder.Equals("06"))
             {
                 strResult = "OK-Timer";
             }
@@ -516,11 +516,7 @@ namespace 数字电源控制系统_Dll_space
             }
 
 
-            byte[] bytehex = new byte[2];
-
-            bytehex = getHexData(strhex);
-
-            return bytehex;
+            return getHexData(strhex);
         }
 
         private string c10_c16(int num)
