@@ -221,9 +221,7 @@ namespace 数字电源控制系统_Dll_space
             {
                 //读取模式
                 DataSource.isRead = true;
-                DataSource dataSou = new DataSource();
-                dataSou.CHNum = strCh;
-            
+
                 // strCh is passed by ref, so ToOrderRead may change the channel this instance uses
                 // for later commands.
                 DataSource.ToOrderRead(ref strCh, out strData);
@@ -236,7 +234,6 @@ namespace 数字电源控制系统_Dll_space
         {
             try
             {
-                DataSource dataSou = new DataSource();
                 // Fixed-offset slices of the reply, in hex-encoded characters (two per ASCII
                 // char): command 2..5, channel 6..9, switch 10..11, mode 12..15, current mode
                 // 16..19, then five 8-wide numeric fields from 20 to 59, checksum at 62..65.
