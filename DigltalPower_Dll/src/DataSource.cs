@@ -52,8 +52,8 @@ namespace DigltalPower_Dll_space
             UtilConverter.GetCheckNum(strCheckSum, out checkStr);
             // Example with cmdIn "03" and CHNum "01": "24" + "3033" + "3031" + "2A" + checksum +
             // "0D0A".
-            string ss = start + label + disNum + end + checkStr + CR;
-            return ss;
+            string sendstring = start + label + disNum + end + checkStr + CR;
+            return sendstring;
         }
         /// <summary>
         /// 封装指令
@@ -62,14 +62,14 @@ namespace DigltalPower_Dll_space
         public string ToOrderString()
         {
             string start = "";
-            string neiyong = "";
+            string disNum = "";
             string end = "";
             string checkStr = "3041";
             string CR = "0D0A";
-            string lableName = "";
-            string mode = "";
-            string checkState = "";
+            string label = "";
             string operatEnable = "";
+            string mode = "";
+            string currentMode = "";
             string brightStr = "";
             string lightTimeStr = "";
             string lightDelayStr = "";
@@ -77,15 +77,15 @@ namespace DigltalPower_Dll_space
             string synchroDelayStr = "";
             UtilConverter.ASCITOHex("$", out start);
             UtilConverter.ASCITOHex("*", out end);
-            UtilConverter.ASCITOHex("00", out lableName);
-            UtilConverter.ASCITOHex(CHNum, out neiyong);
+            UtilConverter.ASCITOHex("00", out label);
+            UtilConverter.ASCITOHex(CHNum, out disNum);
             if (chanleIsEnable)
             {
-                UtilConverter.ASCITOHex("A", out mode);
+                UtilConverter.ASCITOHex("A", out operatEnable);
             }
             else
             {
-                UtilConverter.ASCITOHex("5", out mode);
+                UtilConverter.ASCITOHex("5", out operatEnable);
             }
 
             // The literal assignments are overwritten by the ASCII-hex form, e.g. "5A" is sent as
@@ -93,55 +93,55 @@ namespace DigltalPower_Dll_space
             switch (wordMode)
             {
                 case BX_struct_space.eTriggerMode.EXT_MODE:
-                    checkState = "5A";
-                    UtilConverter.ASCITOHex("5A", out checkState);
+                    mode = "5A";
+                    UtilConverter.ASCITOHex("5A", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.FREQ_MODE_2:
-                    checkState = "AA";
-                    UtilConverter.ASCITOHex("AA", out checkState);
+                    mode = "AA";
+                    UtilConverter.ASCITOHex("AA", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.SOFTWARE_MODE:
-                    checkState = "A5";
-                    UtilConverter.ASCITOHex("A5", out checkState);
+                    mode = "A5";
+                    UtilConverter.ASCITOHex("A5", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.EXT_MODE_2:
-                    checkState = "A0";
-                    UtilConverter.ASCITOHex("A0", out checkState);
+                    mode = "A0";
+                    UtilConverter.ASCITOHex("A0", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.EXT_LIMIT_MODE:
-                    checkState = "AF";
-                    UtilConverter.ASCITOHex("AF", out checkState);
+                    mode = "AF";
+                    UtilConverter.ASCITOHex("AF", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.EXT_OVER_MODE:
-                    checkState = "AB";
-                    UtilConverter.ASCITOHex("AB", out checkState);
+                    mode = "AB";
+                    UtilConverter.ASCITOHex("AB", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.RS485_MODE:
-                    checkState = "AC";
-                    UtilConverter.ASCITOHex("AC", out checkState);
+                    mode = "AC";
+                    UtilConverter.ASCITOHex("AC", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.INNER_MODE:
-                    checkState = "AE";
-                    UtilConverter.ASCITOHex("AE", out checkState);
+                    mode = "AE";
+                    UtilConverter.ASCITOHex("AE", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.INNER_MODE_2:
-                    checkState = "AD";
-                    UtilConverter.ASCITOHex("AD", out checkState);
+                    mode = "AD";
+                    UtilConverter.ASCITOHex("AD", out mode);
                     break;
                 case BX_struct_space.eTriggerMode.TIMER_MODE:
-                    checkState = "5D";
-                    UtilConverter.ASCITOHex("5D", out checkState);
+                    mode = "5D";
+                    UtilConverter.ASCITOHex("5D", out mode);
                     break;
                 default:
                     break;
             }
             if (eleCurrentMode)
             {
-                UtilConverter.ASCITOHex("AA", out operatEnable);
+                UtilConverter.ASCITOHex("AA", out currentMode);
             }
             else
             {
-                UtilConverter.ASCITOHex("55", out operatEnable);
+                UtilConverter.ASCITOHex("55", out currentMode);
             }
 
             // Each numeric field goes out as 4 hex digits then ASCII-hex, i.e. 8 characters;
@@ -156,12 +156,12 @@ namespace DigltalPower_Dll_space
             UtilConverter.ASCITOHex(strtwinkleTimes, out twinkleTimesStr);
             string strsynchroDelay = UtilConverter.IntToHex(synchroDelay, 4);
             UtilConverter.ASCITOHex(strsynchroDelay, out synchroDelayStr);
-            string ss = start + lableName + neiyong + mode + checkState + operatEnable + brightStr + lightTimeStr + lightDelayStr + twinkleTimesStr + synchroDelayStr + end;
+            string sendstring = start + label + disNum + operatEnable + mode + currentMode + brightStr + lightTimeStr + lightDelayStr + twinkleTimesStr + synchroDelayStr + end;
             // Checksum covers every field between '$' and '*', in the same order as the frame.
-            string strCheckSum = lableName + neiyong + mode + checkState + operatEnable + brightStr + lightTimeStr + lightDelayStr + twinkleTimesStr + synchroDelayStr;
+            string strCheckSum = label + disNum + operatEnable + mode + currentMode + brightStr + lightTimeStr + lightDelayStr + twinkleTimesStr + synchroDelayStr;
             UtilConverter.GetCheckNum(strCheckSum, out checkStr);
-            ss = ss + checkStr + CR;
-            return ss;
+            sendstring = sendstring + checkStr + CR;
+            return sendstring;
         }
 
         public static bool isRead = false;
@@ -200,23 +200,23 @@ namespace DigltalPower_Dll_space
         {
         }
 
-        public static void ReadSupeFlow()
+        public static void ReadSuperFlow()
         {
             string start;
             UtilConverter.ASCITOHex("$", out start);
             string label;
             UtilConverter.ASCITOHex("04", out label);
-            string nr;
+            string status;
             string end;
             UtilConverter.ASCITOHex("*", out end);
-            UtilConverter.ASCITOHex("AA", out nr);
+            UtilConverter.ASCITOHex("AA", out status);
 
 
-            string strCheckSum = label + nr;
+            string strCheckSum = label + status;
             string checkStr;
             UtilConverter.GetCheckNum(strCheckSum, out checkStr);
             // The frame is built but neither returned nor sent.
-            string result = start + label + nr + end + checkStr + "0D0A";
+            string result = start + label + status + end + checkStr + "0D0A";
         }
 
         //电源开关支令
@@ -229,7 +229,7 @@ namespace DigltalPower_Dll_space
         public string ToOrderString_switch(string cmdIn, bool bopenswitch)
         {
             string start = "";
-            string neiyong = "";
+            string disNum = "";
             string label = "";
             string operatEnable = "";
             string end = "";
@@ -238,7 +238,7 @@ namespace DigltalPower_Dll_space
             UtilConverter.ASCITOHex("$", out start);
             UtilConverter.ASCITOHex("*", out end);
             UtilConverter.ASCITOHex(cmdIn, out label);
-            UtilConverter.ASCITOHex(CHNum, out neiyong);
+            UtilConverter.ASCITOHex(CHNum, out disNum);
             if (bopenswitch)
             {
                 UtilConverter.ASCITOHex("A", out operatEnable);
@@ -250,51 +250,51 @@ namespace DigltalPower_Dll_space
 
             // Unlike the software-trigger frame, the on/off character is part of both the payload
             // and the checksum.
-            string strCheckSum = label + neiyong + operatEnable;
+            string strCheckSum = label + disNum + operatEnable;
             UtilConverter.GetCheckNum(strCheckSum, out checkStr);
-            string ss = start + label + neiyong + operatEnable + end + checkStr + CR;
-            return ss;
+            string sendstring = start + label + disNum + operatEnable + end + checkStr + CR;
+            return sendstring;
         }
 
         //设置亮度值支令
         internal string ToOrderString_light(string cmdIn)
         {
             string start = "";
-            string neiyong = "";
+            string disNum = "";
             string label = "";
-            string operatEnable = "";
+            string brightStr = "";
             string end = "";
             string checkStr = "3041";
             string CR = "0D0A";
             UtilConverter.ASCITOHex("$", out start);
             UtilConverter.ASCITOHex("*", out end);
             UtilConverter.ASCITOHex(cmdIn, out label);
-            UtilConverter.ASCITOHex(CHNum, out neiyong);
+            UtilConverter.ASCITOHex(CHNum, out disNum);
             // Brightness is padded to 2 hex digits; values above 255 give more digits and a longer
             // frame, and a non-number gives the text "error".
-            string ss = UtilConverter.IntToHex(Bright, 2);
-            UtilConverter.ASCITOHex(ss, out operatEnable);
+            string strBright = UtilConverter.IntToHex(Bright, 2);
+            UtilConverter.ASCITOHex(strBright, out brightStr);
 
-            string strCheckSum = label + neiyong + operatEnable;
+            string strCheckSum = label + disNum + brightStr;
             UtilConverter.GetCheckNum(strCheckSum, out checkStr);
-            ss = start + label + neiyong + operatEnable + end + checkStr + CR;
-            return ss;
+            string sendstring = start + label + disNum + brightStr + end + checkStr + CR;
+            return sendstring;
         }
 
         //设置定时
         internal string ToOrderString_TimerValue(string cmdIn)
         {
             string start = "";
-            string neiyong = "";
+            string disNum = "";
             string label = "";
-            string operatEnable = "";
+            string timerStr = "";
             string end = "";
             string checkStr = "3041";
             string CR = "0D0A";
             UtilConverter.ASCITOHex("$", out start);
             UtilConverter.ASCITOHex("*", out end);
             UtilConverter.ASCITOHex(cmdIn, out label);
-            UtilConverter.ASCITOHex(CHNum, out neiyong);
+            UtilConverter.ASCITOHex(CHNum, out disNum);
 
             // BitConverter gives the bytes in machine order; the loop below reverses the byte
             // pairs. On little-endian hardware 1000 gives "E8030000" and becomes "000003E8".
@@ -304,12 +304,12 @@ namespace DigltalPower_Dll_space
             {
                 strHexNew += strHex.Substring(strHex.Length - i - 2, 2);
             }
-            UtilConverter.ASCITOHex(strHexNew, out operatEnable);
+            UtilConverter.ASCITOHex(strHexNew, out timerStr);
 
-            string strCheckSum = label + neiyong + operatEnable;
+            string strCheckSum = label + disNum + timerStr;
             UtilConverter.GetCheckNum(strCheckSum, out checkStr);
-            string ss = start + label + neiyong + operatEnable + end + checkStr + CR;
-            return ss;
+            string sendstring = start + label + disNum + timerStr + end + checkStr + CR;
+            return sendstring;
         }
 
         //设置组脉冲 开关以及亮度
@@ -347,8 +347,8 @@ namespace DigltalPower_Dll_space
 
             }
             UtilConverter.GetCheckNum(neiyong, out checkStr);
-            string ss2 = start + neiyong + end + checkStr + CR;
-            return ss2;
+            string sendstring = start + neiyong + end + checkStr + CR;
+            return sendstring;
         }
 
         /// <summary>
@@ -374,8 +374,8 @@ namespace DigltalPower_Dll_space
             UtilConverter.ASCITOHex(strHex, out strFilter);
             neiyong += strFilter;
             UtilConverter.GetCheckNum(neiyong, out checkStr);
-            string ss = start + neiyong + end + checkStr + CR;
-            return ss;
+            string sendstring = start + neiyong + end + checkStr + CR;
+            return sendstring;
         }
 
         //滤波读取指令
@@ -392,8 +392,8 @@ namespace DigltalPower_Dll_space
             string neiyong = label;
             // A read request carries only the label, so the checksum is over the label alone.
             UtilConverter.GetCheckNum(neiyong, out checkStr);
-            string ss = start + neiyong + end + checkStr + CR;
-            return ss;
+            string sendstring = start + neiyong + end + checkStr + CR;
+            return sendstring;
         }
     }
 }

@@ -21,10 +21,10 @@ namespace DigltalPower_Dll_space
         PowerTcpClient tcpIP = new PowerTcpClient();
         public bool openSerialPort(string name, string bauValue, string stopBit, string checkBit, string dataBit)
         {
-            bool bSuccess = SerialPortSource.TransferData(ref bauValue, ref stopBit, ref checkBit, ref dataBit);
+            SerialPortSource.TransferData(ref bauValue, ref stopBit, ref checkBit, ref dataBit);
             if (name != null && name != "")
             {
-                bopenPort = SerialPortUtils.InitalSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit, SerialPortSource.CheckBit, SerialPortSource.StopBit);
+                bopenPort = SerialPortUtils.InitialSerialPort(name, SerialPortSource.BauValue, SerialPortSource.DataBit, SerialPortSource.CheckBit, SerialPortSource.StopBit);
             }
             // Returns the stored flag, which a failed open here clears.
             return bopenPort;
@@ -131,8 +131,8 @@ namespace DigltalPower_Dll_space
             DataSource dataSource = new DataSource();
             dataSource.CHNum = strCh;
             string strCmd = "03";
-            string strStatus = dataSource.ToOrderString_softwareTrigger(strCmd);
-            return strStatus;
+            string strData = dataSource.ToOrderString_softwareTrigger(strCmd);
+            return strData;
         }
         /// <summary>
         /// Copies the struct into instance fields, which persist for later calls such as the switch
@@ -165,29 +165,27 @@ namespace DigltalPower_Dll_space
             dataSource.synchroDelay = synchroDelay.ToString();
             dataSource.wordMode = wordMode;
             dataSource.eleCurrentMode = eleCurrentMode;
-            string strStatus = dataSource.ToOrderString();
-            return strStatus;
+            string strData = dataSource.ToOrderString();
+            return strData;
         }
 
         public string getReadData()
         {
-            string strStatus = "";
+            string strData = "";
             try
             {
                 DataSource.isRead = true;
-                DataSource dataSource = new DataSource();
-                dataSource.CHNum = strCh;
 
                 // strCh is passed by ref, so the stored channel can be changed by ToOrderRead.
                 // Exceptions are swallowed and an empty string is returned.
-                DataSource.ToOrderRead(ref strCh, out strStatus);
+                DataSource.ToOrderRead(ref strCh, out strData);
             }
             catch (Exception ex)
             {
 
 
             }
-            return strStatus;
+            return strData;
         }
 
         /// <summary>
@@ -200,7 +198,6 @@ namespace DigltalPower_Dll_space
         {
             try
             {
-                DataSource dataSource = new DataSource();
                 //15020C DD0100 01 05 AA55 01A4 00-05 00-04 00-00004410 00000020 00000010 00000005 0000000A BFDD240D0A
                 //000000CC3D
                 string AddrComm = UtilConverter.DivisonStr(str, 2, 4);
@@ -219,26 +216,26 @@ namespace DigltalPower_Dll_space
                 // time, light delay, twinkle and sync delay fields. It does not include strMode2
                 // or the two characters at 60-61. It is compared with the four characters at
                 // offset 62.
-                string str3 = AddrComm + strChanle + strOpen + strMode + strBright + strLightTime + strLightDelay + strTwinkleTimes + strSynchroDelay;
+                string strSource = AddrComm + strChanle + strOpen + strMode + strBright + strLightTime + strLightDelay + strTwinkleTimes + strSynchroDelay;
                 string strCheckNum;
-                UtilConverter.GetCheckNum(str3, out strCheckNum);
+                UtilConverter.GetCheckNum(strSource, out strCheckNum);
                 if (strCheckNum.Equals(strCheckCode))
                 {
-                    string str4 = "";
-                    UtilConverter.HexToASCII(ref strChanle, out str4);
-                    if (str4 != "")
+                    string strChanleValue = "";
+                    UtilConverter.HexToASCII(ref strChanle, out strChanleValue);
+                    if (strChanleValue != "")
                     {
-                        string str5;
-                        string str6;
-                        string str7;
-                        string str8;
-                        string str9;
-                        string str10;
-                        string str11;
-                        string str12;
+                        string strOpenValue;
+                        string strModeValue;
+                        string strMode2Value;
+                        string strBrightValue;
+                        string strLightTimeValue;
+                        string strLightDelayValue;
+                        string strTwinkleTimesValue;
+                        string strSynchroDelayValue;
                         // Only channels 1 to 4 are mapped. Any other decoded value leaves Chanle
                         // unchanged.
-                        switch (str4)
+                        switch (strChanleValue)
                         {
                             case "01":
                                 Chanle = 1;
@@ -253,17 +250,17 @@ namespace DigltalPower_Dll_space
                                 Chanle = 4;
                                 break;
                         }
-                        UtilConverter.HexToASCII(ref strOpen, out str5);
-                        if (str5.Equals("A"))
+                        UtilConverter.HexToASCII(ref strOpen, out strOpenValue);
+                        if (strOpenValue.Equals("A"))
                         {
                             bopen = true;
                         }
-                        else if (str5.Equals("5"))
+                        else if (strOpenValue.Equals("5"))
                         {
                             bopen = false;
                         }
-                        UtilConverter.HexToASCII(ref strMode, out str6);
-                        switch (str6)
+                        UtilConverter.HexToASCII(ref strMode, out strModeValue);
+                        switch (strModeValue)
                         {
                             // The 8-bit codes also set bMode2, but the separate second mode field
                             // read below overrides it when it holds AA or 55.
@@ -304,33 +301,33 @@ namespace DigltalPower_Dll_space
                                 break;
 
                         }
-                        UtilConverter.HexToASCII(ref strMode2, out str7);
-                        if (str7 == "AA")
+                        UtilConverter.HexToASCII(ref strMode2, out strMode2Value);
+                        if (strMode2Value == "AA")
                         {
                             bMode2 = true;
                         }
-                        else if (str7 == "55")
+                        else if (strMode2Value == "55")
                         {
                             bMode2 = false;
                         }
-                        str8 = "";
-                        UtilConverter.HexToASCII(ref strBright, out str8);
+                        strBrightValue = "";
+                        UtilConverter.HexToASCII(ref strBright, out strBrightValue);
                         // Convert.ToInt32 with base 16 throws on non-hex text. The catch turns
                         // that into a false return, and earlier outputs may already have been
                         // written.
-                        intbright = Convert.ToInt32(str8, 16);
-                        str9 = "";
-                        UtilConverter.HexToASCII(ref strLightTime, out str9);
-                        intlightTime = Convert.ToInt32(str9, 16);
-                        str10 = "";
-                        UtilConverter.HexToASCII(ref strLightDelay, out str10);
-                        intlightdelay = Convert.ToInt32(str10, 16);
-                        str11 = "";
-                        UtilConverter.HexToASCII(ref strTwinkleTimes, out str11);
-                        intteinkleTimes = Convert.ToInt32(str11, 16);
-                        str12 = "";
-                        UtilConverter.HexToASCII(ref strSynchroDelay, out str12);
-                        intsynchroDelay = Convert.ToInt32(str12, 16);
+                        intbright = Convert.ToInt32(strBrightValue, 16);
+                        strLightTimeValue = "";
+                        UtilConverter.HexToASCII(ref strLightTime, out strLightTimeValue);
+                        intlightTime = Convert.ToInt32(strLightTimeValue, 16);
+                        strLightDelayValue = "";
+                        UtilConverter.HexToASCII(ref strLightDelay, out strLightDelayValue);
+                        intlightdelay = Convert.ToInt32(strLightDelayValue, 16);
+                        strTwinkleTimesValue = "";
+                        UtilConverter.HexToASCII(ref strTwinkleTimes, out strTwinkleTimesValue);
+                        intteinkleTimes = Convert.ToInt32(strTwinkleTimesValue, 16);
+                        strSynchroDelayValue = "";
+                        UtilConverter.HexToASCII(ref strSynchroDelay, out strSynchroDelayValue);
+                        intsynchroDelay = Convert.ToInt32(strSynchroDelayValue, 16);
 
                         // isRead is static and shared by every instance. It is set true only after
                         // a reply has passed its checksum and been parsed.
@@ -410,16 +407,17 @@ namespace DigltalPower_Dll_space
             string strStatus = UtilConverter.DivisonStr(str, 10, 4);
             string strCheckCode = UtilConverter.DivisonStr(str, 16, 4);
 
-            string str3 = strAddr + strCommand + strStatus;
-            string str2;
-            UtilConverter.GetCheckNum(str3, out str2);
+            string strSource = strAddr + strCommand + strStatus;
+            string strCheckNum;
+            UtilConverter.GetCheckNum(strSource, out strCheckNum);
             UtilConverter.HexToASCII(ref strAddr, out strAddr);
             // strAddr now holds the decoded address field. Each reply type is told apart by that
             // value, and all of them require a matching checksum.
-            if (str2.Equals(strCheckCode) && strAddr.Equals("00"))
+            if (strCheckNum.Equals(strCheckCode) && strAddr.Equals("00"))
             {
-                UtilConverter.HexToASCII(ref strStatus, out str2);
-                switch (str2)
+                string strStatusValue;
+                UtilConverter.HexToASCII(ref strStatus, out strStatusValue);
+                switch (strStatusValue)
                 {
                     case "00":
                         strReturn = "配置成功";
@@ -450,27 +448,27 @@ namespace DigltalPower_Dll_space
                         break;
                 }
             }
-            else if (str2.Equals(strCheckCode) && strAddr.Equals("02"))
+            else if (strCheckNum.Equals(strCheckCode) && strAddr.Equals("02"))
             {
                 strReturn = "heatOK";
 
             }
-            else if (str2.Equals(strCheckCode) && strAddr.Equals("03"))
+            else if (strCheckNum.Equals(strCheckCode) && strAddr.Equals("03"))
             {
                 strReturn = "配置成功";
 
             }
-            else if (str2.Equals(strCheckCode) && strAddr.Equals("04"))
+            else if (strCheckNum.Equals(strCheckCode) && strAddr.Equals("04"))
             {
                 strReturn = "配置成功";
 
             }
-            else if (str2.Equals(strCheckCode) && strAddr.Equals("05"))
+            else if (strCheckNum.Equals(strCheckCode) && strAddr.Equals("05"))
             {
                 strReturn = "配置成功";
 
             }
-            else if (str2.Equals(strCheckCode) && strAddr.Equals("06"))
+            else if (strCheckNum.Equals(strCheckCode) && strAddr.Equals("06"))
             {
                 strReturn = "OK-Timer";
 
@@ -526,22 +524,20 @@ namespace DigltalPower_Dll_space
         /// </summary>
         private byte[] getByteFromPortstring(string port)
         {
-            int ipint = int.Parse(port);
-            string str = c10_c16(ipint);
+            int nPort = int.Parse(port);
+            string strHex = c10_c16(nPort);
             StringBuilder sb = new StringBuilder();
-            if (str.Length < 4)
+            if (strHex.Length < 4)
             {
-                for (int i = 0; i < 4 - str.Length; i++)
+                for (int i = 0; i < 4 - strHex.Length; i++)
                 {
                     sb.Append("0");
                 }
-                sb.Append(str);
-                str = sb.ToString();
+                sb.Append(strHex);
+                strHex = sb.ToString();
 
             }
-            byte[] temp = new byte[2];
-            temp = getHexData(str);
-            return temp;
+            return getHexData(strHex);
         }
 
         /// <summary>
@@ -597,12 +593,10 @@ namespace DigltalPower_Dll_space
             Program.TempStr = Program.TempStr.Replace(" ", "");
             string strTemp = string.Empty;
             Program.TempByte = new byte[Program.TempStr.Length / 2];
-            byte[] ret_byte = new byte[Program.TempStr.Length / 2];
-            Boolean bReturn = false;
             for (int i = 0; i < Program.TempStr.Length / 2; i++)
             {
                 strTemp = Program.TempStr.Substring(i * 2, 2);
-                bReturn = byte.TryParse(strTemp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
+                byte.TryParse(strTemp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
             }
             return Program.TempByte;
         }
@@ -614,8 +608,8 @@ namespace DigltalPower_Dll_space
 
             dataSource.CHNum = strCh;
             string strCmd = "04";
-            string strStatus1 = dataSource.ToOrderString_switch(strCmd, bOpen);
-            return strStatus1;
+            string strData = dataSource.ToOrderString_switch(strCmd, bOpen);
+            return strData;
         }
         public string getBrightData(int nbright)
         {
@@ -624,8 +618,8 @@ namespace DigltalPower_Dll_space
             string strCmd = "05";
             dataSource.CHNum = strCh;
             dataSource.Bright = nbright.ToString();
-            string strStatus1 = dataSource.ToOrderString_light(strCmd);
-            return strStatus1;
+            string strData = dataSource.ToOrderString_light(strCmd);
+            return strData;
         }
 
 
@@ -640,8 +634,8 @@ namespace DigltalPower_Dll_space
             string strCmd = "06";
             dataSource.CHNum = strCh;
             dataSource.TimerValue = dTimerValue;
-            string strStatus1 = dataSource.ToOrderString_TimerValue(strCmd);
-            return strStatus1;
+            string strData = dataSource.ToOrderString_TimerValue(strCmd);
+            return strData;
         }
 
         /// <summary>
@@ -652,8 +646,8 @@ namespace DigltalPower_Dll_space
             DataSource.isRead = false;
             DataSource dataSource = new DataSource();
             string strCmd = "23";
-            string strStatus1 = dataSource.ToOrderString_getSwitchBrightData(strCmd, bSwitch, nBrights);
-            return strStatus1;
+            string strData = dataSource.ToOrderString_getSwitchBrightData(strCmd, bSwitch, nBrights);
+            return strData;
         }
 
         /// <summary>
@@ -664,7 +658,6 @@ namespace DigltalPower_Dll_space
         {
             try
             {
-                DataSource dataSource = new DataSource();
                 //15020D 00C9 5A 000003E8 AA
                 //            000003E8 55
                 //            000003E8 AA
@@ -684,58 +677,58 @@ namespace DigltalPower_Dll_space
 
                 // The checksum covers the 48 characters from offset 2, which is the address
                 // through the status field. The code is read at offset 52.
-                string str3 = str.Substring(2, 48);
+                string strSource = str.Substring(2, 48);
                 string strCheckNum;
-                UtilConverter.GetCheckNum(str3, out strCheckNum);
+                UtilConverter.GetCheckNum(strSource, out strCheckNum);
                 if (strCheckNum.Equals(strCheckCode))
                 {
 
-                    string str5;
-                    UtilConverter.HexToASCII(ref strSwitch1, out str5);
-                    if (str5.Equals("A"))
+                    string strSwitchValue;
+                    UtilConverter.HexToASCII(ref strSwitch1, out strSwitchValue);
+                    if (strSwitchValue.Equals("A"))
                     {
                         bSwitch[0] = true;
                     }
-                    else if (str5.Equals("5"))
+                    else if (strSwitchValue.Equals("5"))
                     {
                         bSwitch[0] = false;
                     }
-                    UtilConverter.HexToASCII(ref strSwitch2, out str5);
-                    if (str5.Equals("A"))
+                    UtilConverter.HexToASCII(ref strSwitch2, out strSwitchValue);
+                    if (strSwitchValue.Equals("A"))
                     {
                         bSwitch[1] = true;
                     }
-                    else if (str5.Equals("5"))
+                    else if (strSwitchValue.Equals("5"))
                     {
                         bSwitch[1] = false;
                     }
-                    UtilConverter.HexToASCII(ref strSwitch3, out str5);
-                    if (str5.Equals("A"))
+                    UtilConverter.HexToASCII(ref strSwitch3, out strSwitchValue);
+                    if (strSwitchValue.Equals("A"))
                     {
                         bSwitch[2] = true;
                     }
-                    else if (str5.Equals("5"))
+                    else if (strSwitchValue.Equals("5"))
                     {
                         bSwitch[2] = false;
                     }
-                    UtilConverter.HexToASCII(ref strSwitch4, out str5);
-                    if (str5.Equals("A"))
+                    UtilConverter.HexToASCII(ref strSwitch4, out strSwitchValue);
+                    if (strSwitchValue.Equals("A"))
                     {
                         bSwitch[3] = true;
                     }
-                    else if (str5.Equals("5"))
+                    else if (strSwitchValue.Equals("5"))
                     {
                         bSwitch[3] = false;
                     }
-                    string n = "";
-                    UtilConverter.HexToASCII(ref strBright1, out n);
-                    nBright[0] = Convert.ToInt32(n, 16);
-                    UtilConverter.HexToASCII(ref strBright2, out n);
-                    nBright[1] = Convert.ToInt32(n, 16);
-                    UtilConverter.HexToASCII(ref strBright3, out n);
-                    nBright[2] = Convert.ToInt32(n, 16);
-                    UtilConverter.HexToASCII(ref strBright4, out n);
-                    nBright[3] = Convert.ToInt32(n, 16);
+                    string strBrightValue = "";
+                    UtilConverter.HexToASCII(ref strBright1, out strBrightValue);
+                    nBright[0] = Convert.ToInt32(strBrightValue, 16);
+                    UtilConverter.HexToASCII(ref strBright2, out strBrightValue);
+                    nBright[1] = Convert.ToInt32(strBrightValue, 16);
+                    UtilConverter.HexToASCII(ref strBright3, out strBrightValue);
+                    nBright[2] = Convert.ToInt32(strBrightValue, 16);
+                    UtilConverter.HexToASCII(ref strBright4, out strBrightValue);
+                    nBright[3] = Convert.ToInt32(strBrightValue, 16);
                     DataSource.isRead = true;
                 }
                 else
@@ -778,8 +771,8 @@ namespace DigltalPower_Dll_space
             DataSource dataSource = new DataSource();
             dataSource.CHNum = strCh;
             string strCmd = "24";
-            string str4 = dataSource.ToOrderString_Filter(strCmd, nFilter);
-            return str4;
+            string strData = dataSource.ToOrderString_Filter(strCmd, nFilter);
+            return strData;
         }
         public string readFilterData()
         {
@@ -787,8 +780,8 @@ namespace DigltalPower_Dll_space
             DataSource dataSource = new DataSource();
             dataSource.CHNum = strCh;
             string strCmd = "25";
-            string str4 = dataSource.ToOrderString_readFilter(strCmd);
-            return str4;
+            string strData = dataSource.ToOrderString_readFilter(strCmd);
+            return strData;
         }
         public string getfilterstatus(string str)
         {
@@ -800,16 +793,17 @@ namespace DigltalPower_Dll_space
             string strCommand = UtilConverter.DivisonStr(str, 6, 4);
             string strStatus = UtilConverter.DivisonStr(str, 12, 4);
 
-            string str3 = strAddr + strCommand;
-            string str2;
-            UtilConverter.GetCheckNum(str3, out str2);
+            string strSource = strAddr + strCommand;
+            string strCheckNum;
+            UtilConverter.GetCheckNum(strSource, out strCheckNum);
             UtilConverter.HexToASCII(ref strAddr, out strAddr);
             // Here the checksum of address plus command is compared with the field at offset 12,
             // and the decoded address must be "24". Otherwise an empty string is returned.
-            if (str2.Equals(strStatus) && strAddr.Equals("24"))
+            if (strCheckNum.Equals(strStatus) && strAddr.Equals("24"))
             {
-                UtilConverter.HexToASCII(ref strCommand, out str2);
-                if (str2 == "00")
+                string strCommandValue;
+                UtilConverter.HexToASCII(ref strCommand, out strCommandValue);
+                if (strCommandValue == "00")
                 {
                     strReturn = "配置成功";
                 }
@@ -827,7 +821,6 @@ namespace DigltalPower_Dll_space
 
             try
             {
-                DataSource dataSource = new DataSource();
                 //15 02 25 FF00000001 FF
                 string strAddr = UtilConverter.DivisonStr(str, 2, 4);
                 string strget = UtilConverter.DivisonStr(str, 6, 8);
@@ -835,14 +828,14 @@ namespace DigltalPower_Dll_space
                 // 20.
                 string strCheckCode = UtilConverter.DivisonStr(str, 20, 4);
 
-                string str3 = strAddr + strget;
+                string strSource = strAddr + strget;
                 string strCheckNum;
-                UtilConverter.GetCheckNum(str3, out strCheckNum);
+                UtilConverter.GetCheckNum(strSource, out strCheckNum);
                 if (strCheckNum.Equals(strCheckCode))
                 {
-                    string str4 = "";
-                    UtilConverter.HexToASCII(ref strget, out str4);
-                    nfilter = Convert.ToInt32(str4, 16);
+                    string strFilterValue = "";
+                    UtilConverter.HexToASCII(ref strget, out strFilterValue);
+                    nfilter = Convert.ToInt32(strFilterValue, 16);
                     DataSource.isRead = true;
                 }
                 else
@@ -929,8 +922,7 @@ namespace DigltalPower_Dll_space
         SNDevice_DLL dll_SNDevice = new SNDevice_DLL();
         public string getDeviceVersion()
         {
-            string strr = dll_SNDevice.getDeviceVersion();
-            return strr;
+            return dll_SNDevice.getDeviceVersion();
         }
         public bool getDeviceVersion(string strrecvData, ref string strDeviceVersion)
         {
@@ -949,17 +941,16 @@ namespace DigltalPower_Dll_space
 
         public string getSN()
         {
-            string strr = dll_SNDevice.getSN();
-            return strr;
+            return dll_SNDevice.getSN();
         }
-        public bool getSNRecv(string strrecvData, ref string strDeviceVersion)
+        public bool getSNRecv(string strrecvData, ref string strSN)
         {
             _stuReturnRes stuReturn = new _stuReturnRes(0);
             dll_SNDevice.getRecvInfo(ref strrecvData, ref stuReturn);
             if (stuReturn.eRead == eRead_DeviceSN._AllSN)
             {
                 // Same pattern as the version reply, but it matches the serial-number read type.
-                strDeviceVersion = (string)stuReturn.list_oContent[0];
+                strSN = (string)stuReturn.list_oContent[0];
                 return true;
             }
             else

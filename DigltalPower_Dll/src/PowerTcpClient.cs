@@ -24,7 +24,7 @@ namespace DigltalPower_Dll_space
         /// <param name="IP"></param>
         /// <param name="port"></param>
         /// <returns></returns>
-        bool IsPortOccupedFun2(IPAddress IP, int port)
+        bool IsPortOccupied(IPAddress IP, int port)
         {
             bool Flag = false;
 
@@ -62,14 +62,14 @@ namespace DigltalPower_Dll_space
         internal bool connectTCP(string tbxIPIn, string tbxPortIn)
         {
             System.Net.IPAddress ip;//服务端的IP
-            ushort clientPort;
+            ushort serverPort;
             // Unparseable IP or port returns false before any socket is created or the stored
             // address is changed.
             if (!IPAddress.TryParse(tbxIPIn, out ip))// out 变量 ：返回值
             {
                 return false;
             }
-            if (!ushort.TryParse(tbxPortIn, out clientPort))
+            if (!ushort.TryParse(tbxPortIn, out serverPort))
             {
                 return false;
             }
@@ -78,7 +78,7 @@ namespace DigltalPower_Dll_space
                 // Stored so the heartbeat can reconnect to the same server after the link drops.
                 tbxIP = tbxIPIn;
                 tbxPort = tbxPortIn;
-                IPEndPoint endPoint = new IPEndPoint(ip, clientPort);
+                IPEndPoint endPoint = new IPEndPoint(ip, serverPort);
                 // The previous client is closed first, which also ends its receive thread.
                 if (tcpClient != null)
                 {
@@ -186,7 +186,7 @@ namespace DigltalPower_Dll_space
                     // A reply containing this marker is a large block, so text is buffered until
                     // at least 4114 hex characters (1024*4 + 18) have arrived, then delivered in
                     // one callback.
-                    if (strBuider.ToString().ToUpper().IndexOf("06020508FFE1".ToUpper()) != -1)
+                    if (strBuider.ToString().ToUpper().IndexOf("06020508FFE1") != -1)
                     {
                         if (strBuider.ToString().Length >= 1024 * 4 + 18)
                         {
@@ -231,7 +231,6 @@ namespace DigltalPower_Dll_space
         private static string toHex(byte[] buffer, int length)
         {
             StringBuilder sb = new StringBuilder();
-            byte[] temp = new byte[length];
 
             for (int i = 0; i < length; i++)
             {
@@ -291,13 +290,11 @@ namespace DigltalPower_Dll_space
             Program.TempStr = Program.TempStr.Replace(" ", "");//去掉空格
             string Temp = string.Empty;
             Program.TempByte = new byte[Program.TempStr.Length / 2];//两个字符代表一个16进制
-            byte[] DataToSend = new byte[Program.TempStr.Length / 2];
-            bool IsSuccess = false;
             for (int i = 0; i < Program.TempStr.Length / 2; i++)
             {
                 Temp = Program.TempStr.Substring(i * 2, 2);
                 // A pair that is not valid hex leaves a 0 byte in that position.
-                IsSuccess = byte.TryParse(Temp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
+                byte.TryParse(Temp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);
                 //将字符串转换为字节类型
             }
             // Returns the shared static array, which the next conversion replaces.

@@ -12,7 +12,7 @@ namespace DigltalPower_Dll_space
         //添加接收数据的变量
         public static int numTotal = 0;
         public static byte[] buffer = new byte[1024];
-        public static byte[] tempBbuffer = new byte[1024];
+        public static byte[] tempBuffer = new byte[1024];
         private static StringBuilder strData = new StringBuilder();
 
         private static bool flag = false;
@@ -73,7 +73,7 @@ namespace DigltalPower_Dll_space
         /// <param name="check"></param>
         /// <param name="stopBit"></param>
         /// <returns>true 成功, false 失败</returns>
-        public static bool InitalSerialPort(string portName, int baudRate, int DataBit, Parity check, StopBits stopBit)
+        public static bool InitialSerialPort(string portName, int baudRate, int DataBit, Parity check, StopBits stopBit)
         {
             //当不等于空的时候，关闭这个串口
             if (sp != null && sp.IsOpen)
@@ -159,9 +159,9 @@ namespace DigltalPower_Dll_space
         private static void comm_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             //结算当前数据实际接受数据字节数为nrecv
-            int nrecv = Math.Min(sp.BytesToRead, tempBbuffer.Length);
+            int nrecv = Math.Min(sp.BytesToRead, tempBuffer.Length);
             //从串口中读取数据
-            sp.Read(tempBbuffer, 0, nrecv);
+            sp.Read(tempBuffer, 0, nrecv);
             // numTotal is reset by SendData, after each reply and when the bytes would no longer
             // fit in the 1024-byte buffer.
             if (numTotal + nrecv > buffer.Length)
@@ -169,7 +169,7 @@ namespace DigltalPower_Dll_space
                 numTotal = 0;
             }
             //将临时读取的值追加到 buffer中
-            Array.Copy(tempBbuffer, 0, buffer, numTotal, nrecv);
+            Array.Copy(tempBuffer, 0, buffer, numTotal, nrecv);
             //收到帧尾时再进行回调
             sp.DiscardOutBuffer();
             numTotal = numTotal + nrecv;
@@ -209,12 +209,10 @@ namespace DigltalPower_Dll_space
                 Program.TempStr = Program.TempStr.Replace(" ", "");//去掉空格
                 string Temp = string.Empty;
                 Program.TempByte = new byte[Program.TempStr.Length / 2];//两个字符代表一个16进制
-                byte[] DataToSend = new byte[Program.TempStr.Length / 2];
-                bool IsSuccess = false;
                 for (int i = 0; i < Program.TempStr.Length / 2; i++)
                 {
                     Temp = Program.TempStr.Substring(i * 2, 2);
-                    IsSuccess = byte.TryParse(Temp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);//将字符串转换为字节类型
+                    byte.TryParse(Temp, System.Globalization.NumberStyles.HexNumber, null, out Program.TempByte[i]);//将字符串转换为字节类型
                 }
                 if (sp != null && sp.IsOpen)
                 {

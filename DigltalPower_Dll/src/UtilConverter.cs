@@ -18,13 +18,13 @@ namespace DigltalPower_Dll_space
             {
                 // A non-numeric value returns the text "error", which callers may put into a frame
                 // unchecked.
-                int TypeID = System.Convert.ToInt32(value);
-                string strHex = string.Format("{0:X}", TypeID);
-                int strrLen = strHex.Length;
+                int nValue = System.Convert.ToInt32(value);
+                string strHex = string.Format("{0:X}", nValue);
+                int len = strHex.Length;
                 // Pads with zeros but never truncates: IntToHex("300", 2) gives "12C".
                 if (strHex.Length < length)
                 {
-                    for (int i = 0; i < (length - strrLen); i++)
+                    for (int i = 0; i < (length - len); i++)
                     {
                         strHex = "0" + strHex;
                     }
@@ -48,13 +48,12 @@ namespace DigltalPower_Dll_space
             HexString = "";
             try  
             {
-                var str = valueASC;
                 // Uses the system default code page, so non-ASCII text depends on the machine's
                 // settings.
-                byte[] utf8Bytes = System.Text.Encoding.Default.GetBytes(str);
+                byte[] bytes = System.Text.Encoding.Default.GetBytes(valueASC);
 
                 StringBuilder sb = new StringBuilder();
-                foreach (var item in utf8Bytes)
+                foreach (var item in bytes)
                 {
                     // Lowercase, two digits a byte, e.g. "\n" -> "0a".
                     sb.Append(item.ToString("x2"));
@@ -115,8 +114,7 @@ namespace DigltalPower_Dll_space
             {
                 // Treats the decoded characters as decimal digits; "3132" -> "12" -> 12, and
                 // non-digits throw.
-                int resulet = int.Parse(str);//精确到int型
-                return resulet;
+                return int.Parse(str);//精确到int型
             }
             return -1;
 
@@ -157,9 +155,8 @@ namespace DigltalPower_Dll_space
                     strCheck = iSum + "";
                 }
 
-                string stra = "";
-                stra = IntToHex(strCheck, 2);
-                ASCITOHex(stra, out check);
+                string strHex = IntToHex(strCheck, 2);
+                ASCITOHex(strHex, out check);
             }
             catch (Exception)
             {
@@ -183,9 +180,9 @@ namespace DigltalPower_Dll_space
                 string strAscii = "";
                 for (int k = 0; k < str.Length; k = k + 2)
                 {
-                    string ss = str.Substring(k, 2);
+                    string strHex = str.Substring(k, 2);
                     // An odd length makes Substring throw, so the whole result becomes empty.
-                    string data = ((char)int.Parse(ss, System.Globalization.NumberStyles.HexNumber)).ToString();
+                    string data = ((char)int.Parse(strHex, System.Globalization.NumberStyles.HexNumber)).ToString();
                     strAscii = strAscii + data;
                 }
                 // NUL characters are removed, so 0x00 bytes do not count toward any checksum built
@@ -214,7 +211,7 @@ namespace DigltalPower_Dll_space
         }
 
         //字符串转16进制字节数组
-        public static byte[] strToToHexByte(string hexString)
+        public static byte[] strToHexByte(string hexString)
         {
 
             hexString = hexString.Replace(" ", "");
@@ -231,12 +228,12 @@ namespace DigltalPower_Dll_space
         /// <summary>
         /// 二进制转为16进制
         /// </summary>
-        /// <param name="BindyString"></param>
+        /// <param name="BinaryString"></param>
         /// <param name="HexString"></param>
-        public static void Bindery2HexString(string BindyString, out string HexString)
+        public static void Binary2HexString(string BinaryString, out string HexString)
         {
             HexString = "";
-            HexString = string.Format("{0:x}", System.Convert.ToInt32(BindyString, 2));
+            HexString = string.Format("{0:x}", System.Convert.ToInt32(BinaryString, 2));
         }
 
         //二进制转int型
@@ -244,12 +241,12 @@ namespace DigltalPower_Dll_space
         /// <summary>
         /// 二进制转10进制
         /// </summary>
-        /// <param name="BindyString"></param>
+        /// <param name="BinaryString"></param>
         /// <param name="intValue"></param>
-        public static void Bindy2Int(string BindyString, out int intValue)
+        public static void Binary2Int(string BinaryString, out int intValue)
         {
             intValue = -1;
-            intValue = System.Convert.ToInt32(BindyString, 2);
+            intValue = System.Convert.ToInt32(BinaryString, 2);
 
         }
 
@@ -259,7 +256,7 @@ namespace DigltalPower_Dll_space
         /// </summary>
         /// <param name="str"></param>
         /// <param name="ASCII"></param>
-        public static void Sting2ASCII(string str, out string ASCII)
+        public static void String2ASCII(string str, out string ASCII)
         {
             ASCII = "";
             string AsciiCode = "";
