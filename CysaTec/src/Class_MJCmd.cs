@@ -10,13 +10,8 @@ namespace CysaTec
         internal Byte[] findcmd()
         {
             //{"Command": "config"}
-            Byte[] bufCmd = new Byte[21];
-
-            // The find request is the 21-character JSON text {"Command": "config"}; SetFindCmd
-            // sends exactly 21 bytes of it, so the text and that count must change together.
             String cmdStr = "{\"Command\": \"config\"}";
-            // GetBytes returns a new array, so the 21-byte buffer above is replaced, not filled.
-            bufCmd = Encoding.Default.GetBytes(cmdStr);
+            Byte[] bufCmd = Encoding.Default.GetBytes(cmdStr);
             return bufCmd;
         }
 
@@ -36,18 +31,18 @@ namespace CysaTec
             // This is flat splitting, not JSON parsing: the braces are dropped, pairs are split on
             // ',' and on ':', and quotes are stripped. A value holding a comma or colon is cut
             // short or lost.
-            var result1 = result.Substring(1, result.Length - 2);
-            string[] result2 = result1.Split(',');
-            for (int i = 0; i < result2.Length; i++)
+            var body = result.Substring(1, result.Length - 2);
+            string[] pairs = body.Split(',');
+            for (int i = 0; i < pairs.Length; i++)
             {
                 try
                 {
-                    string[] parm = result2[i].Split(':');
-                    string parmone = parm[0].Replace("\"", string.Empty);
-                    string parmtwo = parm[1].Replace("\"", string.Empty);
+                    string[] parm = pairs[i].Split(':');
+                    string parmName = parm[0].Replace("\"", string.Empty);
+                    string parmValue = parm[1].Replace("\"", string.Empty);
                     // A pair with no ':' or a repeated key throws; the catch skips that pair, so
                     // the first occurrence of a key wins.
-                    mydic.Add(parmone, parmtwo);
+                    mydic.Add(parmName, parmValue);
                 }
                 catch (Exception ex)
                 {
@@ -106,7 +101,7 @@ namespace CysaTec
         }
         /// <summary>
         /// setcmd updates this with the length of the last built command, and SetParm reads it as
-        /// the send length. It counts chars, not bytes.
+        /// the send length. It counts bytes in Encoding.Default.
         /// </summary>
         internal int bufLength = 100;
         internal Byte[] setcmd(_stuGridMJ stuTemp)
@@ -200,12 +195,11 @@ namespace CysaTec
             cmdStr = string.Format("{0}{1}", stuTemp.ClientNO,"}");
             bufSBuild.Append(cmdStr);
 
-            var len = bufSBuild.ToString();
+            var strConfig = bufSBuild.ToString();
             // The length sent is the byte count in Encoding.Default, so non-ASCII text, which
             // takes several bytes a char, is sent whole.
-            bufLength = Encoding.Default.GetByteCount(len);
-            Byte[]  bufCmd = new Byte[bufLength];
-            bufCmd = Encoding.Default.GetBytes(bufSBuild.ToString());
+            bufLength = Encoding.Default.GetByteCount(strConfig);
+            Byte[] bufCmd = Encoding.Default.GetBytes(strConfig);
             return bufCmd;
         }
     }

@@ -307,7 +307,7 @@ namespace CysaTec
 
                 // A datagram is only appended if the total stays below 1024. Otherwise it is still
                 // logged but left out of bufRecvRead, and nBytesTransferred keeps its old value.
-                if (nrecvReadIndex + e.BytesTransferred < 1024)
+                if (nrecvReadIndex + e.BytesTransferred < bufRecvRead.Length)
                 {
                     Buffer.BlockCopy(e.Buffer, 0, bufRecvRead, nrecvReadIndex, e.BytesTransferred);
                     nrecvReadIndex += e.BytesTransferred;
@@ -417,10 +417,10 @@ namespace CysaTec
                     {
                         // Bytes 16 and 15 are read as a little-endian port using the same hex
                         // build as the port at bytes 79 and 80.
-                        byte[] x44 = new byte[2] { buf[16], buf[15] };
+                        byte[] copyNumBytes = new byte[2] { buf[16], buf[15] };
                         StringBuilder strPort = new StringBuilder();
-                        strPort.Append(System.Convert.ToString(x44[0], 16));
-                        strPort.Append(System.Convert.ToString(x44[1], 16).PadLeft(2, '0'));
+                        strPort.Append(System.Convert.ToString(copyNumBytes[0], 16));
+                        strPort.Append(System.Convert.ToString(copyNumBytes[1], 16).PadLeft(2, '0'));
 
                         string sPort = System.Convert.ToInt32(strPort.ToString(), 16).ToString();
                         ipBlock.CopyNum = sPort;
@@ -464,10 +464,10 @@ namespace CysaTec
                     {
                         // Bytes 17 and 18 are read as a little-endian port. For example, 0x50 and
                         // 0x00 give "050", which is 80.
-                        byte[] x45 = new byte[2] { buf[18], buf[17] };
+                        byte[] portBytes = new byte[2] { buf[18], buf[17] };
                         StringBuilder strPort = new StringBuilder();
-                        strPort.Append(System.Convert.ToString(x45[0], 16));
-                        strPort.Append(System.Convert.ToString(x45[1], 16).PadLeft(2, '0'));
+                        strPort.Append(System.Convert.ToString(portBytes[0], 16));
+                        strPort.Append(System.Convert.ToString(portBytes[1], 16).PadLeft(2, '0'));
 
                         string sPort = System.Convert.ToInt32(strPort.ToString(), 16).ToString();
                         ipBlock.Port_Address = sPort;
@@ -585,10 +585,10 @@ namespace CysaTec
                     {
                         // This uses the same little-endian port decode from bytes 17 and 18 as the
                         // other record layout.
-                        byte[] x45 = new byte[2] { buf[18], buf[17] };
+                        byte[] portBytes = new byte[2] { buf[18], buf[17] };
                         StringBuilder strPort = new StringBuilder();
-                        strPort.Append(System.Convert.ToString(x45[0], 16));
-                        strPort.Append(System.Convert.ToString(x45[1], 16).PadLeft(2, '0'));
+                        strPort.Append(System.Convert.ToString(portBytes[0], 16));
+                        strPort.Append(System.Convert.ToString(portBytes[1], 16).PadLeft(2, '0'));
 
                         string sPort = System.Convert.ToInt32(strPort.ToString(), 16).ToString();
                         ipBlock.Port_Address = sPort;

@@ -78,13 +78,13 @@ namespace CysaTec
             {
                 return;
             }
-            foreach (var myitem in networks)
+            foreach (var adapter in networks)
             {
-                IPInterfaceProperties iPs = myitem.GetIPProperties();
-                UnicastIPAddressInformationCollection cc = iPs.UnicastAddresses;
+                IPInterfaceProperties properties = adapter.GetIPProperties();
+                UnicastIPAddressInformationCollection addresses = properties.UnicastAddresses;
                 // Only the first IPv4 address of each adapter that is up is used, and adapters
                 // with no IPv4 address are skipped.
-                foreach (UnicastIPAddressInformation ip in cc)
+                foreach (UnicastIPAddressInformation ip in addresses)
                 {
                     if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                     {
@@ -236,7 +236,7 @@ namespace CysaTec
 
                 // A chunk that would make the total reach 1024 is dropped and is only logged as
                 // hex.
-                if (nrecvReadIndex + e.BytesTransferred < 1024)
+                if (nrecvReadIndex + e.BytesTransferred < bufRecvRead.Length)
                 {
                     Buffer.BlockCopy(e.Buffer, 0, bufRecvRead, nrecvReadIndex, e.BytesTransferred);
                     nrecvReadIndex += e.BytesTransferred;
@@ -267,8 +267,8 @@ namespace CysaTec
                 // byte 0x12 and low byte 0x05 give "1205" = 4613.
                 bufSBuild1.Append((Convert.ToString(bufparm[80], 16)));
                 bufSBuild1.Append(Convert.ToString(bufparm[79], 16).PadLeft(2, '0'));
-                var bbb = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
-                ipBlock.Port_Address = bbb;
+                var sPort = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
+                ipBlock.Port_Address = sPort;
             }
             catch
             {
@@ -360,8 +360,8 @@ namespace CysaTec
                     StringBuilder bufSBuild1 = new StringBuilder();
                     bufSBuild1.Append((Convert.ToString(PortArray[0], 16)));
                     bufSBuild1.Append(Convert.ToString(PortArray[1], 16).PadLeft(2, '0'));
-                    var bbb = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
-                    ipBlock.Port_Address = bbb;
+                    var sPort = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
+                    ipBlock.Port_Address = sPort;
 
                     ipBlock.netIP = new byte[4];
                     ipBlock.netIP[0] = bufparm[19];
@@ -464,8 +464,8 @@ namespace CysaTec
                     StringBuilder bufSBuild1 = new StringBuilder();
                     bufSBuild1.Append((Convert.ToString(PortArray[0], 16)));
                     bufSBuild1.Append(Convert.ToString(PortArray[1], 16).PadLeft(2, '0'));
-                    var bbb = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
-                    ipBlock.Port_Address = bbb;
+                    var sPort = Convert.ToInt32(bufSBuild1.ToString(), 16).ToString();
+                    ipBlock.Port_Address = sPort;
 
                     ipBlock.netIP = new byte[4];
                     ipBlock.netIP[0] = bufparm[19];
@@ -522,10 +522,10 @@ namespace CysaTec
                 // runs before the next receive is posted, so a shorter reply stays in the buffer.
                 if (nBytesTransferred != 0 && nrecvReadIndex > 600)
                 {
-                    var aa = cls_mjcmd.GetRecvInfo(bufRecvRead, nrecvReadIndex, LocalIP);
+                    var dicRecv = cls_mjcmd.GetRecvInfo(bufRecvRead, nrecvReadIndex, LocalIP);
                     // The delegate is called with the parsed fields; a parse or delegate error is
                     // swallowed, and the index is reset then too, so the next reply starts afresh.
-                    delegateRecvfromUDPClientMJ(aa, 0);
+                    delegateRecvfromUDPClientMJ(dicRecv, 0);
                     nrecvReadIndex = 0;
                 }
             }
@@ -552,34 +552,34 @@ namespace CysaTec
         private bool getsetResult(byte[] bufRecvRead,int lengthIn)
         {
             bool bresult = false;
-            int n1 = 0;
-            StringBuilder myStrBuild11 = new StringBuilder();
+            int nOK = 0;
+            StringBuilder sz = new StringBuilder();
             for (int i = 0; i < lengthIn; i++)
             {
-                myStrBuild11.Append(Convert.ToString(bufRecvRead[i], 16).PadLeft(2, '0').ToUpper());
+                sz.Append(Convert.ToString(bufRecvRead[i], 16).PadLeft(2, '0').ToUpper());
             }
-            string dd1 = myStrBuild11.ToString();
+            string szResult = sz.ToString();
             // The result counts as success only when all four byte patterns appear somewhere in
             // the hex text. Because the text has no separators, a match can also straddle a byte
             // boundary.
-            if (dd1.IndexOf("FF01054B") != -1)
+            if (szResult.IndexOf("FF01054B") != -1)
             {
-                n1++;
+                nOK++;
             }
-            if (dd1.IndexOf("FF01064B") != -1)
+            if (szResult.IndexOf("FF01064B") != -1)
             {
-                n1++;
+                nOK++;
             }
-            if (dd1.IndexOf("FF01214B") != -1)
+            if (szResult.IndexOf("FF01214B") != -1)
             {
-                n1++;
+                nOK++;
             }
-            if (dd1.IndexOf("FF01024B") != -1)
+            if (szResult.IndexOf("FF01024B") != -1)
             {
-                n1++;
+                nOK++;
             }
 
-            if ((n1 == 4))
+            if (nOK == 4)
             {
                 bresult = true;
             }
@@ -646,8 +646,7 @@ namespace CysaTec
         internal void SetFindCmd()
         {
             bufCmd = cls_mjcmd.findcmd();
-            // The 21 has to match the length of the text in findcmd.
-            nLength = 21;
+            nLength = bufCmd.Length;
         }
         internal void SetParm(_stuGridMJ stuTemp)
         {

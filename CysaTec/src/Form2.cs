@@ -78,16 +78,16 @@ namespace CysaTec
 
             // The row starts with the device's LocalIP, followed by the same spacing as the first
             // protocol's rows, so the address lookup on selection works for both.
-            string sss = string.Format("{0}{1}{2}{3}{4}{5}", dicRecv["LocalIP"], strBlockI, dicRecv["MACAddr"], strBlockI, dicRecv["HardVer"], "\r\n");
+            string strText = string.Format("{0}{1}{2}{3}{4}{5}", dicRecv["LocalIP"], strBlockI, dicRecv["MACAddr"], strBlockI, dicRecv["HardVer"], "\r\n");
             //设置值
             if (this.listBox_IP.InvokeRequired)
             {
                 SetTextCallback f = new SetTextCallback(SetText);
-                this.Invoke(f, new object[] { sss });
+                this.Invoke(f, new object[] { strText });
             }
             else
             {
-                listBox_IP.Items.Add(sss);
+                listBox_IP.Items.Add(strText);
             }
         }
 
@@ -103,7 +103,7 @@ namespace CysaTec
                 tbxPort.Text = n.ToString();
             }
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void Form2_Load(object sender, EventArgs e)
         {
             clearParam();
         }
@@ -183,7 +183,7 @@ namespace CysaTec
         /// delegate bindings are kept for the next time it is shown. The first channel is
         /// disconnected on every close.
         /// </summary>
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void Form2_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
@@ -253,8 +253,8 @@ namespace CysaTec
                     string subnetMask = "255.255.255.0";
                     //本地ip修改
                     string IPGateway = null;
-                    bool bbset = SetNetworkAdapter(list_IPBlock[nUser].IP_Address_Local.ToString(), strLocalIP, subnetMask, IPGateway);
-                    if (bbset == true)
+                    bool bSet = SetNetworkAdapter(list_IPBlock[nUser].IP_Address_Local.ToString(), strLocalIP, subnetMask, IPGateway);
+                    if (bSet == true)
                     {
                         list_IPBlock[nUser].IP_Address_Local = IPAddress.Parse(strLocalIP);
                     }
@@ -279,8 +279,8 @@ namespace CysaTec
                     string newIP = this.tbx_LocalIP.Text;
                     string subnetMask = "255.255.255.0";
                     string IPGateway = null;
-                    bool bbset = SetNetworkAdapter(stugridmj.mylocalIP, newIP, subnetMask, IPGateway);
-                    if (bbset == true)
+                    bool bSet = SetNetworkAdapter(stugridmj.mylocalIP, newIP, subnetMask, IPGateway);
+                    if (bSet == true)
                     {
                         stugridmj.mylocalIP = newIP;
                         Dictionary<string, string> dic = list_dicIP[nMJ];
@@ -493,17 +493,17 @@ namespace CysaTec
             list_IPBlock.AddRange(list_ipBlockIn);
             for (int i = 0; i < list_ipBlockIn.Count; i++)
             {
-                string sss = string.Format("{0}{1}{2}{3}{4}{5}", list_ipBlockIn[i].IP_Address, strBlockI,
+                string strText = string.Format("{0}{1}{2}{3}{4}{5}", list_ipBlockIn[i].IP_Address, strBlockI,
                     list_ipBlockIn[i].Mac_Address, strBlockI, list_ipBlockIn[i].CopyNum, "\r\n");
                 //设置值
                 if (this.listBox_IP.InvokeRequired)
                 {
                     SetTextCallback f = new SetTextCallback(SetText);
-                    this.Invoke(f, new object[] { sss });
+                    this.Invoke(f, new object[] { strText });
                 }
                 else
                 {
-                    listBox_IP.Items.Add(sss);
+                    listBox_IP.Items.Add(strText);
                 }
             }
         }
@@ -552,12 +552,12 @@ namespace CysaTec
             // Each row is built as address, then a run of spaces, then the rest, so the text
             // before the first space is the controller address. Every later lookup depends on that
             // layout.
-            string[] one = selItems.Split(' ');
-            if (one.Count() < 0)
+            string[] parts = selItems.Split(' ');
+            if (parts.Count() < 0)
             {
                 return;
             }
-            string strselIP = one[0].Trim(' ');
+            string strselIP = parts[0].Trim(' ');
             // The selected row is matched by its address text, first against the first protocol's
             // list and then against the second protocol's dictionaries. If both hold the same
             // address, the first protocol wins.
@@ -810,8 +810,8 @@ namespace CysaTec
             this.MinimizeBox = false;
             this.Name = "Form2";
             this.Text = "网口设置";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form2_FormClosing);
+            this.Load += new System.EventHandler(this.Form2_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

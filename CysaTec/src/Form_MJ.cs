@@ -422,7 +422,7 @@ namespace CysaTec
                     continue;
                 string strIP = ((string[])(instance["IPAddress"]))[0];
                 //处理静态IP地址
-                if (((string[])(instance["IPAddress"]))[0] == ipold)
+                if (strIP == ipold)
                 {
                     // EnableStatic replaces the adapter's address list with this single address
                     // and mask, and turns off DHCP on that adapter.
@@ -480,13 +480,13 @@ namespace CysaTec
         {
             // Rebuilds row 0 as the header. list_dicIP is not touched here.
             listBox_IP.Items.Clear();
-            StringBuilder sbU8 = new StringBuilder();
-            sbU8.Append(ValraVo.resManagerA.GetString("模块IP"));
-            sbU8.Append(strBlock);
-            sbU8.Append(ValraVo.resManagerA.GetString("MAC地址"));
-            sbU8.Append(strBlock);
-            sbU8.Append(ValraVo.resManagerA.GetString("版本"));
-            listBox_IP.Items.Add(sbU8.ToString());
+            StringBuilder sb = new StringBuilder();
+            sb.Append(ValraVo.resManagerA.GetString("模块IP"));
+            sb.Append(strBlock);
+            sb.Append(ValraVo.resManagerA.GetString("MAC地址"));
+            sb.Append(strBlock);
+            sb.Append(ValraVo.resManagerA.GetString("版本"));
+            listBox_IP.Items.Add(sb.ToString());
             tbxIP.Text = "";//控制器IP
             tbxPort.Text = "";//控制器端口
             tbx_LocalIP.Text = "";//本地IP
