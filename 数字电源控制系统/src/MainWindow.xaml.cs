@@ -77,16 +77,16 @@ namespace 数字电源控制系统
         private void delegateRecvInfo1(Object o, int nlengthIn)
         {
             string strrecvData = (string)o;
-            bool relth = false;
+            bool bRead = false;
            // bDeviceVersion is set just before the version request is sent on TCP connect. It is
            // cleared here before parsing, so only one reply is consumed, even if parsing fails.
            if (bDeviceVersion)
            {
                bDeviceVersion = false;
                string strInfoOut = "";
-               // The version text is shown even when relth is false, unlike the serial-number
+               // The version text is shown even when bRead is false, unlike the serial-number
                // branch, which shows nothing on a failed parse.
-               relth = digitalDll.getDeviceVersion(strrecvData, ref strInfoOut);
+               bRead = digitalDll.getDeviceVersion(strrecvData, ref strInfoOut);
 
                string strShow = string.Format("固件版本：{0}\r\n ", strInfoOut);
                textBox_data.Dispatcher.Invoke(new Action(()=> {
@@ -97,8 +97,8 @@ namespace 数字电源控制系统
            {
                bReadSN = false;
                string strInfoOut = "";
-               relth = digitalDll.getSNRecv(strrecvData, ref strInfoOut);
-               if (relth)
+               bRead = digitalDll.getSNRecv(strrecvData, ref strInfoOut);
+               if (bRead)
                {
                    string strShow = string.Format("序列号：{0}\r\n ", strInfoOut);
                    textBox_data.Dispatcher.Invoke(new Action(() => {
@@ -113,13 +113,13 @@ namespace 数字电源控制系统
             {
                 // UpdateUIInfor does its own dispatching, so it is called here off the UI thread.
                 UpdateUIInfor(strrecvData);
-                string ss = "";
+                string strText = "";
                 // The text is read and written in two separate Invoke calls. Another append
                 // landing between them would be overwritten by the second write.
-                textBox_data.Dispatcher.Invoke(new Action(() => { ss = textBox_data.Text; }));
+                textBox_data.Dispatcher.Invoke(new Action(() => { strText = textBox_data.Text; }));
              
                 StringBuilder strB = new StringBuilder();
-                strB.Append(ss);
+                strB.Append(strText);
                 strB.Append("\r\n");
                 strB.Append(strrecvData);
                 textBox_data.Dispatcher.Invoke(new Action(() => { textBox_data.Text = strB.ToString(); }));
@@ -591,22 +591,22 @@ namespace 数字电源控制系统
         /// </summary>
         public void UpdateUIInfor(string str)
         {
-            int na = 0;
+            int nChanle = 0;
             bool bopen = false;
             BX_struct_space.eTriggerMode eTriggerMode = BX_struct_space.eTriggerMode.CHANNEL_OPENMODE_CONTIOUS;
-            bool bWarn = false;
+            bool bMode2 = false;
             int intbright = 0;
             int intlightTime = 0;
             int intlightdelay = 0;
             int intteinkleTimes = 0;
             int intsynchroDelay = 0;
-            digitalDll.getreadInfo(str, ref na, ref bopen, ref eTriggerMode, ref bWarn, ref intbright, ref intlightTime, ref intlightdelay, ref intteinkleTimes, ref intsynchroDelay);
+            digitalDll.getreadInfo(str, ref nChanle, ref bopen, ref eTriggerMode, ref bMode2, ref intbright, ref intlightTime, ref intlightdelay, ref intteinkleTimes, ref intsynchroDelay);
 
 
             #region 界面更新
             // Only channel numbers 1..4 select a radio button; any other value leaves the
             // selection as it is.
-            switch (na)
+            switch (nChanle)
             {
                 case 1:
                     this.radioButton_Ch1.Dispatcher.Invoke(new Action(() => {
